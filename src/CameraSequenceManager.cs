@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CameraSequenceManager : MonoBehaviour {
+	
+	// Constructor
+	public CameraSequenceManager() {
+	}
+	
+
+	void Start () {
+	}
+}
