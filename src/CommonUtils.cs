@@ -9,7 +9,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
-using PathologicalGames;
 using Newtonsoft;
 
 

@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 /// </summary>
 public class ItemManager: MonoBehaviour {
 	public static ItemManager instance;
+	public const int REWARD_EQUIPMENT = 9997, REWARD_EXP_T1 = 9998, REWARD_EXP_T2 = 9996;
 	public List<Equipment> equipment_table;
 	/// <summary>
 	/// Every entry has bonus_stats of length 7 and defense_bonus_attributes of length 3, matching

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector reference of InvInfoWIndow; the window never calls into it.
+/// </summary>
+public class UIInventoryGridScript : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+// Stand-in for TouchScript: PressGesture, a finger put down.
+namespace TouchScript.Gestures
+{
+	public class PressGesture : Gesture
+	{
+	}
+}

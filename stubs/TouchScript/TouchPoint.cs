@@ -1,0 +1,28 @@
+// Stand-in for TouchScript: TouchPoint, one finger on the screen.
+using UnityEngine;
+
+namespace TouchScript
+{
+	public class TouchPoint
+	{
+		private readonly int mId;
+		private readonly Vector2 mPosition;
+
+		public TouchPoint(int id, Vector2 position)
+		{
+			mId = id;
+			mPosition = position;
+		}
+
+		public int Id
+		{
+			get { return mId; }
+		}
+
+		/// <summary>Screen position in pixels.</summary>
+		public Vector2 Position
+		{
+			get { return mPosition; }
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: LightShadowResolution, a light's shadow map size.
+namespace UnityEngine
+{
+	public enum LightShadowResolution
+	{
+		FromQualitySettings = -1,
+		Low = 0,
+		Medium = 1,
+		High = 2,
+		VeryHigh = 3
+	}
+}

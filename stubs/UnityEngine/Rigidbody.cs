@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine: Rigidbody, a body the physics step moves by its velocity (no gravity).
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public bool detectCollisions { get; set; } = true;
+
+		public Vector3 position
+		{
+			get { return transform.position; }
+			set { transform.position = value; }
+		}
+
+		public void MovePosition(Vector3 position)
+		{
+			transform.position = position;
+		}
+
+		// A continuous force over one physics step: velocity += force * fixedDeltaTime / mass.
+		public void AddForce(Vector3 force)
+		{
+			if (isKinematic) return;
+			velocity += force * (Time.fixedDeltaTime / mass);
+		}
+	}
+}
