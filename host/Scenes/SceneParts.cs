@@ -40,12 +40,6 @@ namespace GameHost
 			return Obj(name, parent, active);
 		}
 
-		public static GameObject Tagged(GameObject go, string tag)
-		{
-			go.tag = tag;
-			return go;
-		}
-
 		/// <summary>A placeholder sound.</summary>
 		public static AudioClip Clip(string name)
 		{
@@ -308,7 +302,7 @@ namespace GameHost
 		{
 			GameObject hero = Prefab("hero");
 			hero.tag = "Player";
-			Body(hero);
+			Body(hero).drag = 4f;
 			CapsuleCollider body = hero.AddComponent<CapsuleCollider>();
 			body.isTrigger = false;
 			hero.AddComponent<AudioSource>();
@@ -348,10 +342,7 @@ namespace GameHost
 			GameObject lightGo = Child(hero, "hero light");
 			Light light = lightGo.AddComponent<Light>();
 
-			GameObject groundExplode = Prefab("ground explode fx");
-			SParticleHandler explodeLife = groundExplode.AddComponent<SParticleHandler>();
-			explodeLife.autoDestroy = true;
-			explodeLife.particleLifeTime = 1f;
+			GameObject groundExplode = EffectPrefab("ground explode fx");
 			GameObject levelUp = Prefab("level up fx");
 			levelUp.AddComponent<UILabel>().text = "LEVEL UP";
 
@@ -426,8 +417,9 @@ namespace GameHost
 
 		// ------------------------------------------------------------------ battle parts
 
-		/// <summary>The hero's shockwave skill projectile: ParticleBaseController with its own
-		/// FauxGravityBody, rigidbody and trigger collider (pooled).</summary>
+		/// <summary>A projectile (the hero's shockwave, an enemy's shot): ParticleBaseController with
+		/// its own FauxGravityBody, rigidbody and trigger collider; pooled, it hides itself after its
+		/// life time or on its first hit.</summary>
 		public static GameObject ProjectilePrefab(string name, float lifeTime)
 		{
 			GameObject p = Prefab(name);
@@ -440,12 +432,21 @@ namespace GameHost
 			return p;
 		}
 
-		/// <summary>A pooled effect: shown where the game places it, gone after its life time.</summary>
+		/// <summary>A short effect: shown where the game places it, removed after one second (the
+		/// pool then makes a new copy when it is asked again).</summary>
 		public static GameObject EffectPrefab(string name)
 		{
 			GameObject p = Prefab(name);
-			p.AddComponent<ObjectRotator>();
+			SParticleHandler life = p.AddComponent<SParticleHandler>();
+			life.autoDestroy = true;
+			life.particleLifeTime = 1f;
 			return p;
+		}
+
+		/// <summary>The pooled prefab of that name (null when the pool holds none).</summary>
+		public static GameObject Pooled(GenericObjectPooling pool, string prefabName)
+		{
+			return pool.pooledPrefabs.Find(p => p != null && p.name == prefabName);
 		}
 
 		/// <summary>The object pool ("pool") with its prefabs and amounts.</summary>
@@ -509,7 +510,7 @@ namespace GameHost
 		/// treasure counter, skill buttons, pause, gestures, joystick), the GameManager with its
 		/// game-over and stage-clear groups, the LevelManager and the PlayerManager with the hero.
 		/// </summary>
-		public static GameManager BuildBattle(string levelName, bool tutorial, out GenericObjectPooling pool,
+		public static GameManager BuildBattle(bool tutorial, out GenericObjectPooling pool,
 			out GameObject dropPrefab, out GameObject enemyProjectile, out GameObject enemySkillFx)
 		{
 			EnsureMessengerHelper();
@@ -527,8 +528,8 @@ namespace GameHost
 			Transform heroStart = Marker("hero start", null, PlanetCentre, 0f, 0f);
 			Transform enemyReset = Marker("enemy reset point", null, PlanetCentre, 180f);
 
-			// Pooled prefabs. The spawn effect and hit effect pools must never run dry (their users
-			// do not check for null), so the pool grows.
+			// Pooled prefabs. The spawn and hit effects must never run dry (their users do not check
+			// for null), so the pool grows; the effects remove themselves after a second.
 			GameObject shockwave = ProjectilePrefab("shockwave", 2f);
 			enemyProjectile = ProjectilePrefab("enemy projectile", 2f);
 			GameObject spawnFx = EffectPrefab("spawn fx");
@@ -543,17 +544,11 @@ namespace GameHost
 				(dropRare, 1), (dropEpic, 1), (dropMythical, 1), (dropLegendary, 1)
 			});
 
-			enemySkillFx = Prefab("enemy skill fx");
-			SParticleHandler fxLife = enemySkillFx.AddComponent<SParticleHandler>();
-			fxLife.autoDestroy = true;
-			fxLife.particleLifeTime = 1f;
+			enemySkillFx = EffectPrefab("enemy skill fx");
 			dropPrefab = Prefab("treasure");
 			dropPrefab.AddComponent<UISprite>().spriteName = "orb";
 			dropPrefab.AddComponent<DropTreasureManager>();
-			GameObject deathFx = Prefab("death fx");
-			SParticleHandler deathLife = deathFx.AddComponent<SParticleHandler>();
-			deathLife.autoDestroy = true;
-			deathLife.particleLifeTime = 1f;
+			GameObject deathFx = EffectPrefab("death fx");
 			GameObject itemDrop = Prefab("item drop");
 			Body(itemDrop);
 			itemDrop.AddComponent<FauxGravityBody>();
@@ -667,11 +662,11 @@ namespace GameHost
 		/// "enemyHitBox" trigger the hero's hit box finds, HUD texts, ranged point, optional shield
 		/// and skill, the six PlayMaker FSMs and the treasure token it drops.
 		/// </summary>
-		public static EnemyAI SetupEnemyAI(GameObject root, string label, GameObject dropPrefab, GameObject projectilePrefab,
-			GameObject skillFxPrefab, int[] skillIds, bool shield)
+		public static EnemyAI SetupEnemyAI(GameObject root, string label, GenericObjectPooling pool, GameObject dropPrefab,
+			GameObject projectilePrefab, GameObject skillFxPrefab, int[] skillIds, bool shield)
 		{
 			root.tag = "enemies";
-			Body(root);
+			Body(root).drag = 4f;
 			root.AddComponent<CapsuleCollider>();
 			EnemySpawnData spawnData = root.AddComponent<EnemySpawnData>();
 			spawnData.isUpperHemishpere = true;
@@ -709,6 +704,7 @@ namespace GameHost
 			ai.baseHit = 15;
 			ai.rangedTarget = rangedPoint;
 			ai.rangedParticlePrefab = projectilePrefab;
+			ai.slashFX_prefab = Pooled(pool, "slash fx");
 			if (shield)
 			{
 				ai.isShieldUp = true;

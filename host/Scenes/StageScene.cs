@@ -18,7 +18,7 @@ namespace GameHost
 
 		public static void Build(string levelName)
 		{
-			GameManager gm = SceneParts.BuildBattle(levelName, false, out GenericObjectPooling pool,
+			GameManager gm = SceneParts.BuildBattle(false, out GenericObjectPooling pool,
 				out GameObject dropPrefab, out GameObject projectile, out GameObject skillFx);
 
 			int stage = levelName == "Level 2" ? 2 : 1;
@@ -64,22 +64,26 @@ namespace GameHost
 		/// <summary>
 		/// The enemy prefabs (one per placeholder, so every spawned enemy has its own name, e.g.
 		/// "enemy 1(Clone)", and all are pooled) and the placeholders: group 0 two plain enemies,
-		/// group 1 a shielded one with a skill (plus another on stage 2), the last group the boss.
+		/// group 1 a shielded one with a melee skill and one with a melee and a ranged skill, group 2
+		/// the boss.
 		/// </summary>
 		static void BuildWaves(GameManager gm, GenericObjectPooling pool, int stage, GameObject dropPrefab,
 			GameObject projectile, GameObject skillFx)
 		{
-			int[] enemySkill = { SkillMelee };
+			// Drops: each treasure kind from a group before the last (the last group's drop lands after
+			// the clear has banked the treasure).
 			var slots = new List<(GameObject prefab, int group, float angle, float hp, float dmg, DropTreasureManager.ItemType drop, int qty)>();
-			slots.Add((EnemyPrefab("enemy 1", dropPrefab, projectile, skillFx, null, false), 0, 35f, 30f, 6f, DropTreasureManager.ItemType.WeaponOrb, 5));
-			slots.Add((EnemyPrefab("enemy 2", dropPrefab, projectile, skillFx, null, false), 0, -35f, 30f, 6f, DropTreasureManager.ItemType.DefenseOrb, 5));
-			slots.Add((EnemyPrefab("enemy 3", dropPrefab, projectile, skillFx, enemySkill, true), 1, 60f, 45f, 8f, DropTreasureManager.ItemType.HealthOrb, 5));
-			if (stage >= 2)
-				slots.Add((EnemyPrefab("enemy 4", dropPrefab, projectile, skillFx, new[] { SkillMelee, SkillRanged }, false),
-					1, -60f, 45f, 10f, DropTreasureManager.ItemType.WeaponOrb, 8));
+			slots.Add((EnemyPrefab("enemy 1", pool, dropPrefab, projectile, skillFx, null, false, -1),
+				0, 35f, 30f, 6f, DropTreasureManager.ItemType.WeaponOrb, 5));
+			slots.Add((EnemyPrefab("enemy 2", pool, dropPrefab, projectile, skillFx, null, false, -1),
+				0, -35f, 30f, 6f, DropTreasureManager.ItemType.DefenseOrb, 5));
+			slots.Add((EnemyPrefab("enemy 3", pool, dropPrefab, projectile, skillFx, new[] { SkillMelee }, true, -1),
+				1, 60f, 45f, 8f, DropTreasureManager.ItemType.HealthOrb, 5));
+			slots.Add((EnemyPrefab("enemy 4", pool, dropPrefab, projectile, skillFx, new[] { SkillMelee, SkillRanged }, false, 1),
+				1, -60f, 40f, 8f, DropTreasureManager.ItemType.Weapon, 3));
 			int bossGroup = 2;
-			slots.Add((BossPrefab(dropPrefab, projectile, skillFx), bossGroup, 90f, 120f + 40f * (stage - 1), 12f,
-				DropTreasureManager.ItemType.Weapon, 10));
+			slots.Add((BossPrefab(pool, dropPrefab, projectile, skillFx), bossGroup, 75f, 120f, 12f,
+				DropTreasureManager.ItemType.WeaponOrb, 20));
 
 			GameObject spawners = SceneParts.Obj("spawn points");
 			gm.monsters = new GameObject[slots.Count];
@@ -90,7 +94,8 @@ namespace GameHost
 				SceneParts.Place(placeholder, SceneParts.PlanetCentre, s.angle);
 				MonsterSpawnData data = placeholder.AddComponent<MonsterSpawnData>();
 				data.prefab = s.prefab;
-				data.hitPoints = s.hp;
+				// The second stage's monsters are half as tough again.
+				data.hitPoints = s.hp * (1f + 0.5f * (stage - 1));
 				data.damage = s.dmg;
 				data.dropType = s.drop;
 				data.dropQuantity = s.qty;
@@ -106,11 +111,13 @@ namespace GameHost
 			gm.spawnGroupCount = new int[bossGroup + 1];
 		}
 
-		static GameObject EnemyPrefab(string name, GameObject dropPrefab, GameObject projectile, GameObject skillFx,
-			int[] skills, bool shield)
+		/// <summary>An EnemyAI prefab; weaponId is the weapon its Weapon drop carries.</summary>
+		static GameObject EnemyPrefab(string name, GenericObjectPooling pool, GameObject dropPrefab, GameObject projectile,
+			GameObject skillFx, int[] skills, bool shield, int weaponId)
 		{
 			GameObject prefab = SceneParts.Prefab(name);
-			SceneParts.SetupEnemyAI(prefab, name, dropPrefab, projectile, skillFx, skills, shield);
+			EnemyAI ai = SceneParts.SetupEnemyAI(prefab, name, pool, dropPrefab, projectile, skillFx, skills, shield);
+			ai.weaponId = weaponId;
 			return prefab;
 		}
 
@@ -120,18 +127,20 @@ namespace GameHost
 		/// skills (a melee strike and the teleporting skill 2 with its projectile), EnemySkillManager,
 		/// the six FSMs and the teleport points (scene objects, at least two).
 		/// </summary>
-		static GameObject BossPrefab(GameObject dropPrefab, GameObject projectile, GameObject skillFx)
+		static GameObject BossPrefab(GenericObjectPooling pool, GameObject dropPrefab, GameObject projectile, GameObject skillFx)
 		{
+			// Point 1 lies to the left (used when the boss faces left), point 2 to the right.
 			GameObject points = SceneParts.Obj("boss teleport points");
-			for (int i = 0; i < 3; i++)
+			float[] angles = { -50f, 50f, 80f };
+			for (int i = 0; i < angles.Length; i++)
 			{
 				GameObject p = SceneParts.Obj("teleport point " + (i + 1), points);
-				SceneParts.Place(p, SceneParts.PlanetCentre, 60f + 30f * i);
+				SceneParts.Place(p, SceneParts.PlanetCentre, angles[i]);
 			}
 
 			GameObject boss = SceneParts.Prefab("boss");
 			boss.tag = "enemies";
-			SceneParts.Body(boss);
+			SceneParts.Body(boss).drag = 4f;
 			boss.AddComponent<CapsuleCollider>();
 			EnemySpawnData spawnData = boss.AddComponent<EnemySpawnData>();
 			spawnData.isUpperHemishpere = true;
@@ -147,10 +156,7 @@ namespace GameHost
 			GameObject rangedPoint = SceneParts.Child(boss, "boss ranged point");
 			rangedPoint.transform.localPosition = new Vector3(1f, 0.8f, 0f);
 
-			GameObject teleportFx = SceneParts.Prefab("teleport fx");
-			SParticleHandler life = teleportFx.AddComponent<SParticleHandler>();
-			life.autoDestroy = true;
-			life.particleLifeTime = 1f;
+			GameObject teleportFx = SceneParts.EffectPrefab("teleport fx");
 
 			EnemySkillManager skillManager = boss.AddComponent<EnemySkillManager>();
 			EnemyBossAI ai = boss.AddComponent<EnemyBossAI>();
@@ -167,7 +173,6 @@ namespace GameHost
 			ai.hudTextDamagePrefab = SceneParts.HudTextPrefab("boss damage");
 			ai.DropItem_Prefab = dropPrefab;
 			ai.treasureDropChance = 100;
-			ai.weaponId = 0;
 			ai.monster_id = 102;
 			ai.expToGive = 20;
 			ai.canBeKnockedBack = false;
@@ -179,6 +184,7 @@ namespace GameHost
 			ai.teleportParticlePrefab = teleportFx;
 			ai.rangedTarget = rangedPoint;
 			ai.rangedParticlePrefab = projectile;
+			ai.slashFX_prefab = SceneParts.Pooled(pool, "slash fx");
 			ai.hasSkill = true;
 			ai.skillFXPrefab = skillFx;
 			ai.skill_id = new[] { SkillMelee, SkillVanish };
@@ -209,7 +215,7 @@ namespace GameHost
 			GameObject go = SceneParts.Obj("base enemy");
 			SceneParts.Place(go, SceneParts.PlanetCentre, 150f);
 			go.tag = "enemies";
-			SceneParts.Body(go);
+			SceneParts.Body(go).drag = 4f;
 			go.AddComponent<CapsuleCollider>();
 			GameObject model = SceneParts.Obj("base enemy model", go);
 			SceneParts.Anim(model, ("Idle", 1f), ("Walk", 0.8f), ("Attack", 1.4f), ("Death", 1f), ("Skill", 1.2f));

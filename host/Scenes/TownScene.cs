@@ -124,6 +124,7 @@ namespace GameHost
 			hero.tag = "Player";
 			Rigidbody body = hero.AddComponent<Rigidbody>();
 			body.useGravity = false;
+			body.drag = 4f;
 			hero.AddComponent<CapsuleCollider>();
 			hero.AddComponent<AudioSource>();
 

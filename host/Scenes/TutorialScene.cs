@@ -12,7 +12,7 @@ namespace GameHost
 	{
 		public static void Build()
 		{
-			GameManager gm = SceneParts.BuildBattle("Level Tutorial", true, out GenericObjectPooling pool,
+			GameManager gm = SceneParts.BuildBattle(true, out GenericObjectPooling pool,
 				out GameObject dropPrefab, out GameObject projectile, out GameObject skillFx);
 			gm.stageId = 0;
 			gm.monsters = new GameObject[0];
@@ -49,8 +49,8 @@ namespace GameHost
 			SceneParts.Box(attack, true);
 			attack.AddComponent<TutorialAttackControl>().tutorialManager = tm;
 			tm.AttackPhaseTrigger = attack;
-			tm.AttackPhaseBlobTarget = Monster("tutorial monster", tm, false, 60f, dropPrefab, projectile, skillFx);
-			tm.ShieldAttackPhaseBlobTarget = Monster("shield monster", tm, true, 70f, dropPrefab, projectile, skillFx);
+			tm.AttackPhaseBlobTarget = Monster("tutorial monster", tm, false, 60f, pool, dropPrefab, projectile, skillFx);
+			tm.ShieldAttackPhaseBlobTarget = Monster("shield monster", tm, true, 70f, pool, dropPrefab, projectile, skillFx);
 
 			tm.transitionOverlay = SceneParts.ImageWidget("tutorial overlay", canvas, 0f, false);
 		}
@@ -68,12 +68,12 @@ namespace GameHost
 		/// <summary>A tutorial monster standing in the scene (inactive until its step): an EnemyAI
 		/// with its own spawn data and the TutorialMonsterKillEvent; the shielded one has its shield
 		/// up until a dive breaks it.</summary>
-		static GameObject Monster(string name, TutorialManager tm, bool shielded, float angle, GameObject dropPrefab,
-			GameObject projectile, GameObject skillFx)
+		static GameObject Monster(string name, TutorialManager tm, bool shielded, float angle, GenericObjectPooling pool,
+			GameObject dropPrefab, GameObject projectile, GameObject skillFx)
 		{
 			GameObject go = SceneParts.Obj(name, null, false);
 			SceneParts.Place(go, SceneParts.PlanetCentre, angle);
-			EnemyAI ai = SceneParts.SetupEnemyAI(go, name, dropPrefab, projectile, skillFx, null, shielded);
+			EnemyAI ai = SceneParts.SetupEnemyAI(go, name, pool, dropPrefab, projectile, skillFx, null, shielded);
 			ai.hitpoints = ai.totalHitpoints = shielded ? 20f : 12f;
 			ai.base_damage = 2;
 			ai.treasureDropChance = 0;

@@ -165,6 +165,7 @@ namespace UnityEngine
 			{
 				Rigidbody body = c as Rigidbody;
 				if ((object)body == null || body.m_destroyed || body.isKinematic || !body.m_gameObject.activeInHierarchy) continue;
+				body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
 				body.transform.position += body.velocity * dt;
 			}
 			foreach (ContactPair pair in s_contacts.ToArray())

@@ -6,6 +6,8 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
+		// Linear drag: each physics step keeps (1 - drag * dt) of the velocity.
+		public float drag { get; set; }
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public bool detectCollisions { get; set; } = true;
