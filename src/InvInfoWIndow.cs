@@ -107,6 +107,9 @@ public class InvInfoWIndow : MonoBehaviour {
 	}
 
 	public void OnItemEquip(){
+		equipment.isEquiped = !equipment.isEquiped;
+		updateEquipStateOnSimilarItem ();
+		positiveBtn.transform.FindChild ("Label").GetComponent<UILabel> ().text = equipment.isEquiped ? "UNEQUIP" : "EQUIP";
 	}
 
 	private void updateEquipStateOnSimilarItem(){

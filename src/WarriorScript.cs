@@ -434,6 +434,13 @@ public class WarriorScript : FauxGravityBody
 	
 	private void HandleMonsterDeathWithQuest(List<int> questListToProcess)
 	{
+		QuestProgressManager qpm = GetComponent<QuestProgressManager>();
+		foreach(QuestProgressVO qp in qpm.qpc.questProgress)
+		{
+			if(questListToProcess.Contains(qp.quest_id) && !qp.is_completed && ++qp.collected_qty >= qp.req_qty)
+				qp.is_completed = true;
+		}
+		qpm.SaveQuestProgress();
 	}
 	
 	public void ApplyConsumableOrbHeal(int healValue)
@@ -1229,6 +1236,7 @@ public class WarriorScript : FauxGravityBody
 	
 	public void GetExp(int exp)
 	{
+		this.exp += exp;
 	}
 	
 	public void getQuestReward(List<RewardVO> reward_list)
@@ -1239,6 +1247,7 @@ public class WarriorScript : FauxGravityBody
 			RewardVO rVO = reward_list[x];
 			switch(rVO.item_type)
 			{
+				case 9996: // exp, second tier
 				case 9998: // exp
 					GetExp(rVO.qty);
 					hudtext.Add("Got "+rVO.qty+" EXP.", Color.yellow, 0.1f);
