@@ -52,6 +52,8 @@ namespace GameHost
 
 			HomeManager home = new GameObject("HomeManager").AddComponent<HomeManager>();
 			home.btnLoadGame = btnLoad.GetComponent<UIButton>();
+			// Disabled in the scene; HomeManager enables it once it finds a valid save.
+			home.btnLoadGame.isEnabled = false;
 			home.dialogOverwrite = dialogOverwrite;
 			home.GOTransitionOverlay = transition.ImageOverlay.gameObject;
 		}

@@ -11,15 +11,16 @@ public abstract class UITweener : MonoBehaviour
 
 	/// <summary>
 	/// Moves the factor toward the end of the current direction; the tween disables itself once it
-	/// has gone past that end, as NGUI's does.
+	/// has reached that end, as NGUI's does (within the 1e-4 s that WaitForSeconds also allows, so
+	/// a wait as long as the tween finds it ended).
 	/// </summary>
 	protected virtual void Update()
 	{
 		mFactor += (duration > 0f) ? mDirection * Time.deltaTime / duration : mDirection;
 
-		if (duration <= 0f || mFactor > 1f || mFactor < 0f)
+		if (duration <= 0f || (mDirection > 0f ? 1f - mFactor : mFactor) * duration < 1e-4f)
 		{
-			mFactor = Mathf.Clamp01(mFactor);
+			mFactor = mDirection > 0f ? 1f : 0f;
 			OnUpdate(mFactor);
 			enabled = false;
 		}
