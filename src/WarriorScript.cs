@@ -430,6 +430,7 @@ public class WarriorScript : FauxGravityBody
 		GameManager.instance.OnPlayerRevived();
 		isDead = false;
 		AssignPlayerStats();
+		uis.fillAmount = 1;
 	}
 	
 	private void HandleMonsterDeathWithQuest(List<int> questListToProcess)
