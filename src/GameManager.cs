@@ -626,8 +626,8 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Slow-motion close-up, then zoom out before the stage-clear UI plays at normal speed.
-	/// WaitForSeconds uses scaled time, so the slow-motion waits are longer than written.
+	/// Slow-motion close-up, then zoom out before the stage-clear UI plays. WaitForSeconds uses
+	/// scaled time, so the real waits are longer than written.
 	/// </summary>
 	IEnumerator delayToEndGame()
 	{
@@ -637,7 +637,6 @@ public class GameManager : MonoBehaviour {
 		PlayerManager.use.mCamera._distance = 8;
 		Time.timeScale = 0.8f;
 		yield return new WaitForSeconds(1f);
-		Time.timeScale = 1;
 		if(socialManager == null)
 			socialManager = FindObjectOfType<SocialManager>();
 		if(HasLevelCompletionAchievement && socialManager != null && AchievementId.Length > 0)

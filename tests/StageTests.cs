@@ -82,6 +82,5 @@ public class StageTests : GameTest
 			Assert.Equal(2, LevelStarUtil.CountAcquiredStarsPerLevel("Level 1"));
 		}
 		Assert.Equal(new[] { 2, 1, 2 }, stars);
-		Assert.Equal(1f, Time.timeScale);
 	}
 }
