@@ -30,10 +30,9 @@ public class DialogueManager : MonoBehaviour
         Dialoguer.StartDialogue(dialog, callback);
     }
 
-    void onDisable()
+    void OnDisable()
     {
-        // Unity only calls OnDisable with that exact case, so these handlers stay attached unless
-        // this method is called directly.
+        // Detaches the handlers so a dialogue started after this box is gone no longer reaches it.
         Dialoguer.events.onStarted -= onDialogueStarted;
         Dialoguer.events.onEnded -= onDialogueEnded;
         Dialoguer.events.onTextPhase -= onDialogueTextPhase;
