@@ -315,6 +315,8 @@ public class WarriorScript : FauxGravityBody
 		
 		if(btnAction1) uiSK1_ico = btnAction1.cooldownSprite;
 		if(btnAction2) uiSK2_ico = btnAction2.cooldownSprite;
+		actionSkill1 = getSkillById(mHeroSkills[0]);
+		actionSkill2 = getSkillById(mHeroSkills[1]);
 		
 		delayedAnimation(0, mAnimation[animIdle]);
 		
@@ -1229,6 +1231,7 @@ public class WarriorScript : FauxGravityBody
 	
 	public void GetExp(int exp)
 	{
+		this.exp += exp;
 	}
 	
 	public void getQuestReward(List<RewardVO> reward_list)
