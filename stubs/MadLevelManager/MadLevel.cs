@@ -14,9 +14,7 @@ namespace MadLevelManager
 
 		public enum Type
 		{
-			Other = 0,
-			Level = 1,
-			Extra = 2
+			Level = 1
 		}
 
 		private static List<string> levelNames;

@@ -10,20 +10,10 @@ namespace TouchScript.Gestures
 		public enum GestureState
 		{
 			Possible,
-			Began,
-			Changed,
-			Ended,
-			Cancelled,
-			Failed,
 			Recognized,
 		}
 
 		private GestureState mState = GestureState.Possible;
-
-		public GestureState State
-		{
-			get { return mState; }
-		}
 
 		/// <summary>Raised on every change of State.</summary>
 		public event EventHandler<GestureStateChangeEventArgs> StateChanged;
@@ -31,11 +21,10 @@ namespace TouchScript.Gestures
 		/// <summary>Host hook: the gesture was made; State becomes Recognized and StateChanged is raised.</summary>
 		public void SimulateRecognized()
 		{
-			GestureState previous = mState;
 			mState = GestureState.Recognized;
 			if (StateChanged != null)
 			{
-				StateChanged(this, new GestureStateChangeEventArgs(mState, previous));
+				StateChanged(this, new GestureStateChangeEventArgs(mState));
 			}
 		}
 	}

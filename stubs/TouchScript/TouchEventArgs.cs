@@ -8,11 +8,6 @@ namespace TouchScript.Events
 	{
 		private readonly IList<TouchPoint> mTouchPoints;
 
-		public TouchEventArgs(IList<TouchPoint> touchPoints)
-		{
-			mTouchPoints = touchPoints;
-		}
-
 		public IList<TouchPoint> TouchPoints
 		{
 			get { return mTouchPoints; }

@@ -8,12 +8,6 @@ namespace TouchScript
 		private readonly int mId;
 		private readonly Vector2 mPosition;
 
-		public TouchPoint(int id, Vector2 position)
-		{
-			mId = id;
-			mPosition = position;
-		}
-
 		public int Id
 		{
 			get { return mId; }

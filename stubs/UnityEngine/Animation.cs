@@ -34,18 +34,6 @@ namespace UnityEngine
 			state.length = length;
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState state in m_states.Values)
-				{
-					if (state.m_playing) return true;
-				}
-				return false;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState state;
@@ -69,11 +57,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation)
-		{
-			Play(animation);
-		}
-
 		public void CrossFade(string animation, float fadeLength)
 		{
 			Play(animation);
@@ -83,13 +66,6 @@ namespace UnityEngine
 		{
 			foreach (AnimationState state in m_states.Values) StopState(state);
 			CurrentClip = null;
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state;
-			if (m_states.TryGetValue(name, out state)) StopState(state);
-			if (CurrentClip == name) CurrentClip = null;
 		}
 
 		static void StopState(AnimationState state)

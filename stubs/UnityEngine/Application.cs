@@ -31,19 +31,6 @@ namespace UnityEngine
 			Engine.LoadScene(name);
 		}
 
-		// The index is a position in Engine.SceneNames when the host gave that list.
-		public static void LoadLevel(int index)
-		{
-			if (Engine.SceneNames != null && index >= 0 && index < Engine.SceneNames.Count)
-			{
-				Engine.LoadScene(Engine.SceneNames[index]);
-			}
-			else
-			{
-				Engine.LoadScene(index.ToString());
-			}
-		}
-
 		public static void Quit()
 		{
 			Engine.QuitRequested = true;

@@ -4,16 +4,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
 
 		public void Play()
-		{
-			Sound(clip);
-		}
-
-		public void PlayOneShot(AudioClip clip)
 		{
 			Sound(clip);
 		}

@@ -10,7 +10,6 @@ namespace UnityEngine
 			m_collider = other;
 		}
 
-		public Collider collider { get { return m_collider; } }
 		public Rigidbody rigidbody { get { return m_collider.attachedRigidbody; } }
 
 		// The other rigidbody's object if it has one, else the other collider's object.
@@ -22,7 +21,5 @@ namespace UnityEngine
 				return body != null ? body.gameObject : m_collider.gameObject;
 			}
 		}
-
-		public Transform transform { get { return gameObject.transform; } }
 	}
 }

@@ -10,23 +10,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
 		}
 
 		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
 		{
 			return m_gameObject.GetComponent(type);
 		}

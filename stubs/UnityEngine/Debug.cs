@@ -13,11 +13,6 @@ namespace UnityEngine
 			Engine.Print("[log] " + Text(message));
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Engine.Print("[log] " + string.Format(format, args));
-		}
-
 		public static void LogWarning(object message)
 		{
 			Engine.Print("[warning] " + Text(message));

@@ -56,9 +56,6 @@ namespace UnityEngine
 		// Builds the named scene's objects; set by the host.
 		public static Action<string> SceneBuilder { get; set; }
 
-		// Optional scene list for Application.LoadLevel(int) and loadedLevel.
-		public static List<string> SceneNames { get; set; }
-
 		public static bool QuitRequested { get; set; }
 
 		public static bool IsBuilding { get { return s_buildDepth > 0; } }
@@ -467,7 +464,7 @@ namespace UnityEngine
 					DestroyObject(go, true);
 				}
 				FlushDestroys();
-				int index = SceneNames == null ? -1 : SceneNames.IndexOf(name);
+				int index = -1;
 				Application.loadedLevelName = name;
 				Application.loadedLevel = index;
 				Print("[scene] " + name);
@@ -728,11 +725,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
 		{
 			s_invokes.RemoveAll(call => ReferenceEquals(call.owner, owner) && (methodName == null || call.method == methodName));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			return s_invokes.Exists(call => ReferenceEquals(call.owner, owner) && (methodName == null || call.method == methodName));
 		}
 
 		// Due calls run (also on disabled scripts); a call due while its object is inactive is dropped.

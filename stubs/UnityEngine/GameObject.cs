@@ -12,10 +12,6 @@ namespace UnityEngine
 		internal bool m_dontDestroy;
 		string m_tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;

@@ -48,11 +48,6 @@ namespace UnityEngine
 			return s_down.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return s_up.Contains(key);
-		}
-
 		// The value last given with SimulateAxis (0 if none).
 		public static float GetAxis(string axisName)
 		{
@@ -61,8 +56,6 @@ namespace UnityEngine
 		}
 
 		public static int touchCount { get { return s_touches.Count; } }
-
-		public static Touch[] touches { get { return s_touches.ToArray(); } }
 
 		public static Touch GetTouch(int index)
 		{

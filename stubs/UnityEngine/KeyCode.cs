@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
 		A = 97,
 		D = 100,
 		S = 115,

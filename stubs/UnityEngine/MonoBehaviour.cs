@@ -57,19 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Engine.s_coroutines.ToArray())
-			{
-				if (ReferenceEquals(co.m_owner, this) && co.m_routine == routine) Engine.StopCoroutine(co);
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if ((object)routine != null && ReferenceEquals(routine.m_owner, this)) Engine.StopCoroutine(routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in Engine.s_coroutines.ToArray())
@@ -87,21 +74,6 @@ namespace UnityEngine
 		public void CancelInvoke()
 		{
 			Engine.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Engine.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
 		}
 	}
 }

@@ -5,6 +5,5 @@ namespace UnityEngine
 	{
 		public float minEmission { get; set; }
 		public float maxEmission { get; set; }
-		public bool emit { get; set; } = true;
 	}
 }

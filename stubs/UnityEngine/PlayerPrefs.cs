@@ -10,7 +10,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -42,7 +41,6 @@ namespace UnityEngine
 		static void Remove(Store store, string key)
 		{
 			store.ints.Remove(key);
-			store.floats.Remove(key);
 			store.strings.Remove(key);
 		}
 
@@ -50,11 +48,6 @@ namespace UnityEngine
 		{
 			int value;
 			return Current.ints.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
 		}
 
 		public static void SetInt(string key, int value)
@@ -65,34 +58,10 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float value;
-			return Current.floats.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Store store = Current;
-			Remove(store, key);
-			store.floats[key] = value;
-			Save();
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			string value;
 			return Current.strings.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
 		}
 
 		public static void SetString(string key, string value)
@@ -101,12 +70,6 @@ namespace UnityEngine
 			Remove(store, key);
 			store.strings[key] = value;
 			Save();
-		}
-
-		public static bool HasKey(string key)
-		{
-			Store store = Current;
-			return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
 		}
 
 		public static void DeleteKey(string key)
@@ -119,7 +82,6 @@ namespace UnityEngine
 		{
 			Store store = Current;
 			store.ints.Clear();
-			store.floats.Clear();
 			store.strings.Clear();
 			Save();
 		}

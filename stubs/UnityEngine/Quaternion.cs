@@ -21,41 +21,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		// Euler angles in degrees, as Unity gives them: z, then x, then y, each in 0..360.
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float sinX = 2f * (w * x - y * z);
-				float ex, ey, ez;
-				if (sinX > 0.99999f || sinX < -0.99999f)
-				{
-					// Looking straight up or down: the y and z turns coincide; put it all in y.
-					ex = (float)Math.PI / 2f * Math.Sign(sinX);
-					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0f;
-				}
-				else
-				{
-					ex = (float)Math.Asin(sinX);
-					ey = (float)Math.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y));
-					ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z));
-				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-			}
-			set
-			{
-				this = Euler(value);
-			}
-		}
-
-		static float Wrap(float degrees)
-		{
-			degrees %= 360f;
-			if (degrees < 0f) degrees += 360f;
-			return degrees;
-		}
-
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			axis = axis.normalized;
@@ -85,11 +50,6 @@ namespace UnityEngine
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		public static Quaternion LookRotation(Vector3 forward)
-		{
-			return LookRotation(forward, Vector3.up);
 		}
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

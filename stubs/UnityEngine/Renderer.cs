@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine: Renderer, what draws an object (its material and switch only).
+// Stand-in for the Unity engine: Renderer, what draws an object (its material only).
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
 		Material m_material;
-
-		public bool enabled { get; set; } = true;
 
 		// The object's own material, made on first use.
 		public Material material

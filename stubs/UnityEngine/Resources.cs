@@ -8,11 +8,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, GameObject> s_loaded = new Dictionary<string, GameObject>();
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		// Resources/<path>.txt: the object's name on the first line, then one component class name a line.
 		// The prefab is built once and kept; asking for a component type gives that component of it.
 		public static Object Load(string path, Type systemTypeInstance)

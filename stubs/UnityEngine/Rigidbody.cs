@@ -4,24 +4,12 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		// Linear drag: each physics step keeps (1 - drag * dt) of the velocity.
 		public float drag { get; set; }
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public bool detectCollisions { get; set; } = true;
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
 
 		// A continuous force over one physics step: velocity += force * fixedDeltaTime / mass.
 		public void AddForce(Vector3 force)

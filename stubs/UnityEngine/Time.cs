@@ -10,7 +10,6 @@ namespace UnityEngine
 		// Scaled seconds since the start (or since Engine.Reset).
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; internal set; }
 
@@ -23,7 +22,6 @@ namespace UnityEngine
 		internal static void BeginFrame(float frameTime)
 		{
 			frameCount++;
-			unscaledDeltaTime = frameTime;
 			deltaTime = frameTime * s_timeScale;
 			s_unscaledTime += frameTime;
 			s_time += deltaTime;
@@ -35,7 +33,6 @@ namespace UnityEngine
 			s_unscaledTime = 0;
 			s_timeScale = 1f;
 			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
 			fixedDeltaTime = 0.02f;
 			frameCount = 0;
 		}
