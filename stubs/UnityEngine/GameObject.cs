@@ -191,10 +191,8 @@ namespace UnityEngine
 			if (componentType == typeof(Transform)) return null;
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
-				}
+				Type needed = require.m_Type0;
+				if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_gameObject = this;
