@@ -31,7 +31,7 @@ public class GameOverTests : GameTest
 		Run("send \"level manager\" RestartLevel", "wait 0.1");
 		Assert.True(Active("game over"));
 		Assert.Equal(3, StageTests.Saved().runes);
-		Assert.Contains("[sound] button error", Printed);
+		Assert.Contains("[sound] error", Printed);
 	}
 
 	[Fact]
@@ -66,7 +66,7 @@ public class GameOverTests : GameTest
 		PlayerManager.use.playerData.energy = 0;
 		Run("send \"energy manager\" RestoreEnergyByRunes");
 		Assert.Equal(0, PlayerManager.use.playerData.energy);
-		Assert.Contains("[sound] button error", Printed);
+		Assert.Contains("[sound] error", Printed);
 		Run("send \"energy manager\" RestoreEnergyByVideoAds");
 		Assert.Equal(15, StageTests.Saved().energy);
 	}

@@ -31,7 +31,7 @@ public class TownTests : GameTest
 	void Continue(int times)
 	{
 		for (int i = 0; i < times; i++)
-			Run("send DialogueManager OnContinueDialogue");
+			Run("send \"dialogue manager\" OnContinueDialogue");
 		Run("wait 1");
 	}
 
@@ -40,20 +40,20 @@ public class TownTests : GameTest
 	{
 		Load("Town");
 		Run("wait 1.5");
-		Assert.False(Active("dialogueContainer"));
+		Assert.False(Active("dialogue box"));
 		Run("wait 1");
-		Assert.StartsWith("Welcome to town", Find("textDialog").GetComponent<Text>().text);
+		Assert.StartsWith("Welcome to town", Find("dialogue text").GetComponent<Text>().text);
 		Continue(4);
-		Assert.False(Active("dialogueContainer"));
+		Assert.False(Active("dialogue box"));
 		Assert.False(Active("tutorialOverlay"));
 		Run("send MapTutorial OnStartPowerUpTutorialPressed", "wait 0.5");
-		Assert.StartsWith("This is where", Find("textDialog").GetComponent<Text>().text);
+		Assert.StartsWith("This is where", Find("dialogue text").GetComponent<Text>().text);
 		Continue(3);
 		Run("send MapTutorial OnStartPowerUpTutorialPressed", "wait 0.5");
-		Assert.False(Active("dialogueContainer"));
+		Assert.False(Active("dialogue box"));
 		Load("Town");
 		Run("wait 3");
-		Assert.False(Active("dialogueContainer"));
+		Assert.False(Active("dialogue box"));
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace GameHost
 {
@@ -16,46 +15,50 @@ namespace GameHost
 	{
 		public static void Build()
 		{
-			SceneRegistry.AddSoundManager();
+			SceneParts.BuildSoundManager();
 			// MessengerHelper keeps itself across scenes (DontDestroyOnLoad); coming back Home keeps the
 			// one that lives rather than adding a second.
-			if (Object.FindObjectOfType<MessengerHelper>() == null)
-				new GameObject("MessengerHelper").AddComponent<MessengerHelper>();
+			SceneParts.EnsureMessengerHelper();
 
-			GameObject ui = new GameObject("Home UI");
-			SceneRegistry.Label(ui, "labelTitle", "Planet Hero");
+			GameObject ui = SceneParts.Obj("Home UI");
+			SceneParts.Label("labelTitle", ui, "Planet Hero");
 
-			GameObject btnNewGame = SceneRegistry.Button(ui, "btnNewGame", "New Game");
-			GameObject btnLoad = SceneRegistry.Button(ui, "btnLoad", "Load Game");
-			SceneRegistry.Button(ui, "btnExit", "Exit");
+			SceneParts.ButtonWidget("btnNewGame", ui, "New Game");
+			GameObject btnLoad = SceneParts.ButtonWidget("btnLoad", ui, "Load Game");
+			SceneParts.ButtonWidget("btnExit", ui, "Exit");
 
 			// The overwrite dialog is hidden until New Game is pressed with a save present.
-			GameObject dialogOverwrite = SceneRegistry.Child(ui, "dialogOverwrite");
-			SceneRegistry.Label(dialogOverwrite, "labelOverwrite", "A saved game exists. Start a new game and overwrite it?");
-			SceneRegistry.Button(dialogOverwrite, "btnOverwriteYes", "Yes");
-			SceneRegistry.Button(dialogOverwrite, "btnOverwriteNo", "No");
+			GameObject dialogOverwrite = SceneParts.Obj("dialogOverwrite", ui);
+			SceneParts.Label("labelOverwrite", dialogOverwrite, "A saved game exists. Start a new game and overwrite it?");
+			SceneParts.ButtonWidget("btnOverwriteYes", dialogOverwrite, "Yes");
+			SceneParts.ButtonWidget("btnOverwriteNo", dialogOverwrite, "No");
 			dialogOverwrite.SetActive(false);
 
-			GameObject settings = SceneRegistry.Child(ui, "Settings");
-			GameObject toggleGraphics = SceneRegistry.Child(settings, "toggleGraphics");
-			UIToggle graphicToggle = toggleGraphics.AddComponent<UIToggle>();
-			SceneRegistry.Label(toggleGraphics, "Label", "High Graphics");
-			GameObject toggleSound = SceneRegistry.Child(settings, "toggleSound");
-			UIToggle audioToggle = toggleSound.AddComponent<UIToggle>();
-			SceneRegistry.Label(toggleSound, "Label", "Sound");
+			GameObject settings = SceneParts.Obj("Settings", ui);
+			UIToggle graphicToggle = Toggle("toggleGraphics", settings, "High Graphics");
+			UIToggle audioToggle = Toggle("toggleSound", settings, "Sound");
 
-			GameSettingsManager settingsManager = new GameObject("GameSettingsManager").AddComponent<GameSettingsManager>();
+			GameSettingsManager settingsManager = SceneParts.Obj("GameSettingsManager").AddComponent<GameSettingsManager>();
 			settingsManager.graphicToggle = graphicToggle;
 			settingsManager.audioToggle = audioToggle;
 
-			TransitionManager transition = SceneRegistry.AddTransitionManager();
+			TransitionManager transition = SceneParts.BuildTransitionManager();
 
-			HomeManager home = new GameObject("HomeManager").AddComponent<HomeManager>();
+			HomeManager home = SceneParts.Obj("HomeManager").AddComponent<HomeManager>();
 			home.btnLoadGame = btnLoad.GetComponent<UIButton>();
 			// Disabled in the scene; HomeManager enables it once it finds a valid save.
 			home.btnLoadGame.isEnabled = false;
 			home.dialogOverwrite = dialogOverwrite;
 			home.GOTransitionOverlay = transition.ImageOverlay.gameObject;
+		}
+
+		/// <summary>An NGUI toggle with its caption in the child "Label".</summary>
+		private static UIToggle Toggle(string name, GameObject parent, string caption)
+		{
+			GameObject go = SceneParts.Obj(name, parent);
+			UIToggle toggle = go.AddComponent<UIToggle>();
+			SceneParts.Label("Label", go, caption);
+			return toggle;
 		}
 	}
 }

@@ -15,44 +15,33 @@ namespace GameHost
 
 		public static void Build()
 		{
-			SceneRegistry.AddSoundManager();
+			SceneParts.BuildSoundManager();
 
-			GameObject ui = new GameObject("Intro UI");
+			GameObject ui = SceneParts.Obj("Intro UI");
 
 			// Shown by IntroManager.Start; its tween fades the first caption in.
-			UILabel lblDialog = SceneRegistry.Label(ui, "lblDialog", string.Empty);
-			TweenAlpha labelFade = Fade(lblDialog.gameObject, true);
+			UILabel lblDialog = SceneParts.Label("lblDialog", ui, string.Empty);
+			SceneParts.FadeIn(lblDialog.gameObject, FadeSeconds, true);
 			lblDialog.gameObject.SetActive(false);
 
-			UISprite picture = SceneRegistry.Sprite(ui, "spriteDialogImage", string.Empty);
-			Fade(picture.gameObject, false);
+			UISprite picture = SceneParts.Sprite("spriteDialogImage", ui, string.Empty);
+			SceneParts.FadeIn(picture.gameObject, FadeSeconds, false);
 			picture.gameObject.SetActive(false);
 
 			// Activated after the last caption; its enabled tween fades it in as it appears.
-			UISprite fadeToBlack = SceneRegistry.Sprite(ui, "spriteFadeToBlack", "black");
+			UISprite fadeToBlack = SceneParts.Sprite("spriteFadeToBlack", ui, "black");
 			fadeToBlack.color = Color.black;
-			Fade(fadeToBlack.gameObject, true);
+			SceneParts.FadeIn(fadeToBlack.gameObject, FadeSeconds, true);
 			fadeToBlack.gameObject.SetActive(false);
 
-			SceneRegistry.Button(ui, "btnSkip", "Skip");
+			SceneParts.ButtonWidget("btnSkip", ui, "Skip");
 
-			IntroManager intro = new GameObject("IntroManager").AddComponent<IntroManager>();
+			IntroManager intro = SceneParts.Obj("IntroManager").AddComponent<IntroManager>();
 			intro.lblDialog = lblDialog;
 			intro.sDialogImage = picture;
 			intro.sFadeToBlack = fadeToBlack;
 			intro.dialogInterval = 8f;
 			intro.skipClickInterval = 3f;
-			labelFade.duration = FadeSeconds;
-		}
-
-		private static TweenAlpha Fade(GameObject go, bool playsWhenShown)
-		{
-			TweenAlpha tween = go.AddComponent<TweenAlpha>();
-			tween.from = 0f;
-			tween.to = 1f;
-			tween.duration = FadeSeconds;
-			tween.enabled = playsWhenShown;
-			return tween;
 		}
 	}
 }

@@ -13,10 +13,10 @@ namespace GameHost
 	{
 		public static void Build()
 		{
-			SceneRegistry.AddSoundManager();
+			SceneParts.BuildSoundManager();
 
-			GameObject ui = new GameObject("Level Select UI");
-			SceneRegistry.Label(ui, "labelTitle", "Level Select");
+			GameObject ui = SceneParts.Obj("Level Select UI");
+			SceneParts.Label("labelTitle", ui, "Level Select");
 
 			List<string> levels = SceneRegistry.Levels();
 			int acquired = 0;
@@ -27,15 +27,15 @@ namespace GameHost
 				bool completed = MadLevelProfile.IsCompleted(level);
 				acquired += stars;
 
-				GameObject row = SceneRegistry.Child(ui, "level " + level);
-				SceneRegistry.Label(row, "labelName", level);
-				SceneRegistry.Label(row, "labelCompleted", completed ? "completed" : "not completed");
-				SceneRegistry.Label(row, "labelStars", stars + "/3 stars");
+				GameObject row = SceneParts.Obj("level " + level, ui);
+				SceneParts.Label("labelName", row, level);
+				SceneParts.Label("labelCompleted", row, completed ? "completed" : "not completed");
+				SceneParts.Label("labelStars", row, stars + "/3 stars");
 			}
 
 			int available = LevelStarUtil.CountAvailableStars(MadLevel.defaultGroupName);
-			SceneRegistry.Label(ui, "labelTotalStars", "Stars: " + acquired + "/" + available);
-			SceneRegistry.Label(ui, "labelHelp", "play a level with: load LEVEL NAME");
+			SceneParts.Label("labelTotalStars", ui, "Stars: " + acquired + "/" + available);
+			SceneParts.Label("labelHelp", ui, "play a level with: load LEVEL NAME");
 		}
 	}
 }

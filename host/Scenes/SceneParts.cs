@@ -5,10 +5,11 @@ using UnityEngine.UI;
 namespace GameHost
 {
 	/// <summary>
-	/// Builder helpers shared by the scene builders: plain objects and prefabs, the HUD roots, the
-	/// hero prefab with the PlayerManager that spawns it, the follow camera, the dialogue box, the
-	/// scene transition, the sound manager and the battle parts (planets, pool, gestures, skill
-	/// buttons) that a stage and the tutorial both hold. Art and sounds are blank placeholders.
+	/// Builder helpers every scene builder uses: plain objects and prefabs, NGUI and uGUI widgets,
+	/// the HUD roots, the hero prefab with the PlayerManager that spawns it, the follow camera, the
+	/// dialogue box, the scene transition, the sound manager and the battle parts (planets, pool,
+	/// gestures, skill buttons) that a stage and the tutorial both hold. Art and sounds are blank
+	/// placeholders.
 	/// </summary>
 	public static class SceneParts
 	{
@@ -32,12 +33,6 @@ namespace GameHost
 		public static GameObject Prefab(string name)
 		{
 			return Engine.CreatePrefab(name);
-		}
-
-		/// <summary>A child of a scene object or of a prefab.</summary>
-		public static GameObject Child(GameObject parent, string name, bool active = true)
-		{
-			return Obj(name, parent, active);
 		}
 
 		/// <summary>A placeholder sound.</summary>
@@ -76,6 +71,23 @@ namespace GameHost
 			return anim;
 		}
 
+		/// <summary>A child placed at a local position (a HUD text target, a ranged point...).</summary>
+		public static GameObject Point(string name, GameObject parent, Vector3 localPosition)
+		{
+			GameObject go = Obj(name, parent);
+			go.transform.localPosition = localPosition;
+			return go;
+		}
+
+		/// <summary>An enemy's hit box: the "enemyHitBox" trigger the hero's hit box finds.</summary>
+		public static GameObject EnemyHitBox(string name, GameObject enemy)
+		{
+			GameObject hitBox = Obj(name, enemy);
+			hitBox.tag = "enemyHitBox";
+			Box(hitBox, true);
+			return hitBox;
+		}
+
 		public static BoxCollider Box(GameObject go, bool trigger)
 		{
 			BoxCollider col = go.AddComponent<BoxCollider>();
@@ -99,32 +111,35 @@ namespace GameHost
 
 		// ------------------------------------------------------------------ NGUI widgets
 
+		/// <summary>A widget object: a new object holding one component of type T.</summary>
+		public static T Widget<T>(string name, GameObject parent, bool active) where T : Component
+		{
+			return Obj(name, parent, active).AddComponent<T>();
+		}
+
 		public static UILabel Label(string name, GameObject parent, string text, bool active = true)
 		{
-			GameObject go = Obj(name, parent, active);
-			UILabel label = go.AddComponent<UILabel>();
+			UILabel label = Widget<UILabel>(name, parent, active);
 			label.text = text;
 			return label;
 		}
 
 		public static UISprite Sprite(string name, GameObject parent, string spriteName, bool active = true)
 		{
-			GameObject go = Obj(name, parent, active);
-			UISprite sprite = go.AddComponent<UISprite>();
+			UISprite sprite = Widget<UISprite>(name, parent, active);
 			sprite.spriteName = spriteName;
 			return sprite;
 		}
 
 		public static UI2DSprite Fill(string name, GameObject parent, float fill, bool active = true)
 		{
-			GameObject go = Obj(name, parent, active);
-			UI2DSprite sprite = go.AddComponent<UI2DSprite>();
+			UI2DSprite sprite = Widget<UI2DSprite>(name, parent, active);
 			sprite.fillAmount = fill;
 			return sprite;
 		}
 
 		/// <summary>An NGUI button (its click is a `send` of the handler the scene wires to it) with
-		/// the click sound.</summary>
+		/// the click sound and its caption in the child "Label" (the name game code looks up).</summary>
 		public static GameObject ButtonWidget(string name, GameObject parent, string caption, bool active = true,
 			DSPlaySound.Type sound = DSPlaySound.Type.ButtonClick)
 		{
@@ -134,26 +149,34 @@ namespace GameHost
 			DSPlaySound click = go.AddComponent<DSPlaySound>();
 			click.trigger = DSPlaySound.Trigger.OnClick;
 			click.type = sound;
-			Label(name + " label", go, caption);
+			Label("Label", go, caption);
 			return go;
+		}
+
+		/// <summary>A TweenAlpha from 0 to 1 over duration; enabled, it plays as soon as its object
+		/// shows.</summary>
+		public static TweenAlpha FadeIn(GameObject go, float duration, bool enabled)
+		{
+			TweenAlpha tween = go.AddComponent<TweenAlpha>();
+			tween.from = 0f;
+			tween.to = 1f;
+			tween.duration = duration;
+			tween.enabled = enabled;
+			return tween;
 		}
 
 		// ------------------------------------------------------------------ uGUI widgets
 
-		public static Image ImageWidget(string name, GameObject parent, float alpha, bool active = true)
+		public static Image ImageWidget(string name, GameObject parent, Color color, bool active = true)
 		{
-			GameObject go = Obj(name, parent, active);
-			Image image = go.AddComponent<Image>();
-			Color c = image.color;
-			c.a = alpha;
-			image.color = c;
+			Image image = Widget<Image>(name, parent, active);
+			image.color = color;
 			return image;
 		}
 
 		public static Text TextWidget(string name, GameObject parent, string text, bool active = true)
 		{
-			GameObject go = Obj(name, parent, active);
-			Text t = go.AddComponent<Text>();
+			Text t = Widget<Text>(name, parent, active);
 			t.text = text;
 			return t;
 		}
@@ -193,40 +216,43 @@ namespace GameHost
 			Obj("messenger helper").AddComponent<MessengerHelper>();
 		}
 
+		/// <summary>"SoundManager" with its click, error and power-up clips.</summary>
 		public static SoundManager BuildSoundManager()
 		{
-			SoundManager sm = Obj("sound manager").AddComponent<SoundManager>();
-			sm.buttonClickClip = Clip("button click");
-			sm.buttonErrorClickClip = Clip("button error");
-			sm.powerUpClip = Clip("power up");
+			SoundManager sm = Obj("SoundManager").AddComponent<SoundManager>();
+			sm.buttonClickClip = Clip("click");
+			sm.buttonErrorClickClip = Clip("error");
+			sm.powerUpClip = Clip("powerup");
 			return sm;
 		}
 
-		/// <summary>The scene transition: a full-screen overlay and the loading group (logo and wings)
-		/// that cover the screen at start and reveal it 0.5 s later.</summary>
-		public static TransitionManager BuildTransitionManager(GameObject canvas)
+		/// <summary>
+		/// "TransitionManager" with its loading cover: the black overlay, the loading group and the
+		/// logo and wing images. The cover is up when the scene starts (the previous scene closed it)
+		/// and TransitionManager opens it half a second in.
+		/// </summary>
+		public static TransitionManager BuildTransitionManager()
 		{
-			GameObject go = Obj("transition manager", canvas);
-			TransitionManager tm = go.AddComponent<TransitionManager>();
-			tm.ImageOverlay = ImageWidget("transition overlay", go, 1f);
-			GameObject group = Obj("loading group", go);
+			GameObject root = Obj("TransitionManager");
+			TransitionManager tm = root.AddComponent<TransitionManager>();
+			GameObject canvas = Obj("Transition Canvas", root);
+			tm.ImageOverlay = ImageWidget("imgTransitionOverlay", canvas, Color.black);
+			GameObject group = Obj("Loading Group", canvas);
 			tm.loadingGroup = group.AddComponent<RectTransform>();
-			tm.imageLogo = ImageWidget("loading logo", group, 1f);
-			tm.imageLogo.fillAmount = 1f;
-			tm.imageWingL = ImageWidget("loading wing left", group, 1f);
-			tm.imageWingL.fillAmount = 1f;
-			tm.imageWingR = ImageWidget("loading wing right", group, 1f);
-			tm.imageWingR.fillAmount = 1f;
+			group.transform.localPosition = new Vector3(0f, -280f, 0f);
+			tm.imageLogo = ImageWidget("imgLogo", group, Color.white);
+			tm.imageWingL = ImageWidget("imgWingL", group, Color.white);
+			tm.imageWingR = ImageWidget("imgWingR", group, Color.white);
 			return tm;
 		}
 
 		/// <summary>The dialogue box: container with text, continue button and three choice buttons,
 		/// the speaker avatar and the overlay gradient (hidden until a dialogue starts).</summary>
-		public static DialogueManager BuildDialogueManager(GameObject canvas)
+		public static DialogueManager BuildDialogueManager(GameObject parent)
 		{
-			GameObject go = Obj("dialogue manager", canvas);
+			GameObject go = Obj("dialogue manager", parent);
 			DialogueManager dm = go.AddComponent<DialogueManager>();
-			dm.dialogOverlayGradient = ImageWidget("dialogue overlay", go, 0f, false);
+			dm.dialogOverlayGradient = ImageWidget("dialogue overlay", go, new Color(0f, 0f, 0f, 0f), false);
 			dm.imgAvatar = Obj("dialogue avatar", go, false);
 			dm.imgAvatar.AddComponent<Image>();
 			dm.imgAvatar.transform.localPosition = new Vector3(-160f, 0f, 0f);
@@ -307,13 +333,13 @@ namespace GameHost
 			body.isTrigger = false;
 			hero.AddComponent<AudioSource>();
 
-			GameObject model = Child(hero, "hero model");
+			GameObject model = Obj("hero model", hero);
 			Animation anim = Anim(model,
 				("Idle03", 1f), ("Jump", 0.8f), ("Dash01", 0.5f), ("3-slash01B", 1.2f),
 				("Smash01_Rolling", 0.6f), ("4-slash01", 1f), ("Run02", 0.8f));
-			GameObject bodyMesh = Child(model, "hero body");
+			GameObject bodyMesh = Obj("hero body", model);
 			bodyMesh.AddComponent<MeshRenderer>();
-			GameObject hairMesh = Child(model, "hero hair");
+			GameObject hairMesh = Obj("hero hair", model);
 			hairMesh.AddComponent<MeshRenderer>();
 
 			// Plays the hero's clips on the model's Animation (found among the children).
@@ -321,25 +347,23 @@ namespace GameHost
 
 			// The weapon mount: WeaponManager mounts the equipped weapon (collected_weapons index
 			// equipped_weapon; the first save holds weapon 0) and hands its trail look to the trail.
-			GameObject weapon = Child(model, "hero weapon");
+			GameObject weapon = Obj("hero weapon", model);
 			WeaponManager weaponManager = weapon.AddComponent<WeaponManager>();
 			weaponManager.weaponHolder = weapon.transform;
 			weaponManager.weaponPrefabs = new GameObject[] { WeaponPrefab("wooden sword", 1f, Color.white), WeaponPrefab("iron sword", 1.2f, Color.cyan) };
-			GameObject trail = Child(weapon, "hero weapon trail");
+			GameObject trail = Obj("hero weapon trail", weapon);
 			WeaponTrail weaponTrail = trail.AddComponent<WeaponTrail>();
 
-			GameObject hitBox = Child(hero, "heroHitBox");
+			GameObject hitBox = Obj("heroHitBox", hero);
 			hitBox.tag = "Player";
 			Box(hitBox, true);
 			WarriorHitBoxScript hitBoxScript = hitBox.AddComponent<WarriorHitBoxScript>();
 
-			GameObject htTarget = Child(hero, "hero hud target");
-			htTarget.transform.localPosition = new Vector3(0f, 2f, 0f);
-			GameObject forceFx = Child(model, "hero slash fx", false);
-			GameObject shockwavePoint = Child(hero, "hero shockwave point");
-			shockwavePoint.transform.localPosition = new Vector3(1f, 0.2f, 0f);
-			GameObject levelUpTarget = Child(hero, "hero level up point");
-			GameObject lightGo = Child(hero, "hero light");
+			GameObject htTarget = Point("hero hud target", hero, new Vector3(0f, 2f, 0f));
+			GameObject forceFx = Obj("hero slash fx", model, false);
+			GameObject shockwavePoint = Point("hero shockwave point", hero, new Vector3(1f, 0.2f, 0f));
+			GameObject levelUpTarget = Obj("hero level up point", hero);
+			GameObject lightGo = Obj("hero light", hero);
 			Light light = lightGo.AddComponent<Light>();
 
 			GameObject groundExplode = EffectPrefab("ground explode fx");
@@ -406,12 +430,7 @@ namespace GameHost
 			// The warp fade: a black screen sprite faded in and out by PlayTransition.
 			UISprite fade = Sprite("warp fade", uiRoot, "black", false);
 			fade.alpha = 0f;
-			TweenAlpha tween = fade.gameObject.AddComponent<TweenAlpha>();
-			tween.from = 0f;
-			tween.to = 1f;
-			tween.duration = 0.2f;
-			tween.enabled = false;
-			pm.transitionOverlay = tween;
+			pm.transitionOverlay = FadeIn(fade.gameObject, 0.2f, false);
 			return pm;
 		}
 
@@ -553,7 +572,7 @@ namespace GameHost
 			Body(itemDrop);
 			itemDrop.AddComponent<FauxGravityBody>();
 			itemDrop.AddComponent<DroppedItemManager>();
-			GameObject itemDropTrigger = Child(itemDrop, "item drop trigger");
+			GameObject itemDropTrigger = Obj("item drop trigger", itemDrop);
 			Sphere(itemDropTrigger, true);
 			itemDropTrigger.AddComponent<ItemDropTrigger>();
 
@@ -598,11 +617,7 @@ namespace GameHost
 			UISprite clearBack = clear.AddComponent<UISprite>();
 			clearBack.spriteName = "panel";
 			clearBack.alpha = 0f;
-			TweenAlpha clearFade = clear.AddComponent<TweenAlpha>();
-			clearFade.from = 0f;
-			clearFade.to = 1f;
-			clearFade.duration = 0.5f;
-			clearFade.enabled = false;
+			FadeIn(clear, 0.5f, false);
 			Label("stage clear title", clear, "STAGE CLEAR");
 			gm.stageClearStars = new GameObject[3];
 			for (int i = 0; i < 3; i++)
@@ -633,7 +648,7 @@ namespace GameHost
 			GameObject heroPrefab = BuildHeroPrefab(tutorial);
 			BuildPlayerManager(heroPrefab, heroStart, cam, hpBar, shockwave, effects, uiRoot);
 
-			BuildTransitionManager(canvas);
+			BuildTransitionManager();
 			BuildDialogueManager(canvas);
 			return gm;
 		}
@@ -671,15 +686,11 @@ namespace GameHost
 			EnemySpawnData spawnData = root.AddComponent<EnemySpawnData>();
 			spawnData.isUpperHemishpere = true;
 
-			GameObject model = Child(root, label + " model");
+			GameObject model = Obj(label + " model", root);
 			Anim(model, ("Idle", 1f), ("Walk", 0.8f), ("Attack", 1f), ("Death", 1f), ("Skill", 1.2f));
-			GameObject hitBox = Child(root, label + " hitbox");
-			hitBox.tag = "enemyHitBox";
-			Box(hitBox, true);
-			GameObject htTarget = Child(root, label + " hud target");
-			htTarget.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-			GameObject rangedPoint = Child(root, label + " ranged point");
-			rangedPoint.transform.localPosition = new Vector3(0.8f, 0.5f, 0f);
+			GameObject hitBox = EnemyHitBox(label + " hitbox", root);
+			GameObject htTarget = Point(label + " hud target", root, new Vector3(0f, 1.5f, 0f));
+			GameObject rangedPoint = Point(label + " ranged point", root, new Vector3(0.8f, 0.5f, 0f));
 
 			EnemyAI ai = root.AddComponent<EnemyAI>();
 			ai.spawnData = spawnData;
@@ -708,7 +719,7 @@ namespace GameHost
 			if (shield)
 			{
 				ai.isShieldUp = true;
-				ai.shieldModel = Child(model, label + " shield");
+				ai.shieldModel = Obj(label + " shield", model);
 			}
 			if (skillIds != null && skillIds.Length > 0)
 				SetSkills(ai, skillFxPrefab, projectilePrefab, skillIds);

@@ -144,17 +144,13 @@ namespace GameHost
 			boss.AddComponent<CapsuleCollider>();
 			EnemySpawnData spawnData = boss.AddComponent<EnemySpawnData>();
 			spawnData.isUpperHemishpere = true;
-			GameObject character = SceneParts.Child(boss, "boss character");
-			GameObject model = SceneParts.Child(character, "boss model");
+			GameObject character = SceneParts.Obj("boss character", boss);
+			GameObject model = SceneParts.Obj("boss model", character);
 			SceneParts.Anim(model, ("Idle", 1f), ("Walk", 0.8f), ("Attack", 1.2f), ("Death", 1.5f),
 				("Skill1", 1.2f), ("Skill2", 1f));
-			GameObject hitBox = SceneParts.Child(boss, "boss hitbox");
-			hitBox.tag = "enemyHitBox";
-			SceneParts.Box(hitBox, true);
-			GameObject htTarget = SceneParts.Child(boss, "boss hud target");
-			htTarget.transform.localPosition = new Vector3(0f, 2.5f, 0f);
-			GameObject rangedPoint = SceneParts.Child(boss, "boss ranged point");
-			rangedPoint.transform.localPosition = new Vector3(1f, 0.8f, 0f);
+			GameObject hitBox = SceneParts.EnemyHitBox("boss hitbox", boss);
+			GameObject htTarget = SceneParts.Point("boss hud target", boss, new Vector3(0f, 2.5f, 0f));
+			GameObject rangedPoint = SceneParts.Point("boss ranged point", boss, new Vector3(1f, 0.8f, 0f));
 
 			GameObject teleportFx = SceneParts.EffectPrefab("teleport fx");
 
@@ -200,7 +196,7 @@ namespace GameHost
 			ai.item_drop_boots = SceneParts.Prefab("boss drop boots");
 			ai.item_drop_cloak = SceneParts.Prefab("boss drop cloak");
 			ai.item_drop_weapon = SceneParts.Prefab("boss drop weapon");
-			skillManager.skillFX = SceneParts.Child(boss, "boss skill aura", false);
+			skillManager.skillFX = SceneParts.Obj("boss skill aura", boss, false);
 			SceneParts.AddEnemyFsms(boss);
 			return boss;
 		}
@@ -219,12 +215,9 @@ namespace GameHost
 			go.AddComponent<CapsuleCollider>();
 			GameObject model = SceneParts.Obj("base enemy model", go);
 			SceneParts.Anim(model, ("Idle", 1f), ("Walk", 0.8f), ("Attack", 1.4f), ("Death", 1f), ("Skill", 1.2f));
-			GameObject box = SceneParts.Obj("base enemy target box", go);
-			box.tag = "enemyHitBox";
-			SceneParts.Box(box, true);
-			GameObject ht = SceneParts.Obj("base enemy hud target", go);
-			ht.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-			GameObject ranged = SceneParts.Obj("base enemy ranged point", go);
+			GameObject box = SceneParts.EnemyHitBox("base enemy target box", go);
+			GameObject ht = SceneParts.Point("base enemy hud target", go, new Vector3(0f, 1.5f, 0f));
+			GameObject ranged = SceneParts.Point("base enemy ranged point", go, Vector3.zero);
 
 			BaseEnemyScript be = go.AddComponent<BaseEnemyScript>();
 			be.mainChar = model;

@@ -52,7 +52,7 @@ namespace GameHost
 			tm.AttackPhaseBlobTarget = Monster("tutorial monster", tm, false, 60f, pool, dropPrefab, projectile, skillFx);
 			tm.ShieldAttackPhaseBlobTarget = Monster("shield monster", tm, true, 70f, pool, dropPrefab, projectile, skillFx);
 
-			tm.transitionOverlay = SceneParts.ImageWidget("tutorial overlay", canvas, 0f, false);
+			tm.transitionOverlay = SceneParts.ImageWidget("tutorial overlay", canvas, new Color(1f, 1f, 1f, 0f), false);
 		}
 
 		static void JumpTrigger(string name, GameObject parent, TutorialJumpPhaseController jump, bool start, float angle)
