@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GameHost
@@ -17,8 +15,8 @@ namespace GameHost
 	///   send questRow 1 OnClick                       open a quest of the list
 	///   send NPCDialogWindow onConfirmAcceptQuest     Accept   (onNpcDialogDetailsDeclined: Decline,
 	///                                                 onCompleteQuest: Complete)
-	///   send item Wooden Sword OnClick                click an item button (opens the item window and
-	///   send item Wooden Sword OnItemBtnClick          plays the click), then its handler loads the item
+	///   send "item slot 1" OnClick                    click an item button (opens the item window and
+	///   send "item slot 1" OnItemBtnClick              plays the click), then its handler loads the item
 	///   send InvInfoWindow OnItemEquip                EQUIP/UNEQUIP  (OnItemDestroy: destroy)
 	///   send MapTutorial OnStartPowerUpTutorialPressed the power-up tutorial button
 	///   send "dialogue manager" OnContinueDialogue [N] continue a dialogue (N: the choice)
@@ -160,11 +158,8 @@ namespace GameHost
 
 		/// <summary>
 		/// GlobalScript (it points the item buttons at the item window), the item window and the
-		/// inventory grid's buttons. The buttons show the player's items: once PlayerManager has
-		/// loaded the player (first frame), each button gets one item of
-		/// PlayerManager.use.mSevenPlayer.playerItems and is named "item NAME" ("item NAME 2" for a
-		/// second one); a player without items gets the starting set from ItemManager's table (every
-		/// item, plus a second Wooden Sword and Leather Helmet).
+		/// inventory grid with its buttons "item slot 1" ... "item slot N" (UIInventoryGridScript
+		/// fills them with the player's items).
 		/// </summary>
 		private static void BuildInventory()
 		{
@@ -178,13 +173,12 @@ namespace GameHost
 			UIInventoryGridScript inventoryGrid = grid.AddComponent<UIInventoryGridScript>();
 			UIStatsScript stats = SceneParts.Obj("Stats", inventory).AddComponent<UIStatsScript>();
 
-			InvItemHandler[] slots = new InvItemHandler[InventorySlots];
-			for (int i = 0; i < slots.Length; i++)
+			for (int i = 1; i <= InventorySlots; i++)
 			{
-				GameObject slot = SceneParts.ButtonWidget("item slot " + (i + 1), grid, string.Empty);
+				GameObject slot = SceneParts.ButtonWidget("item slot " + i, grid, string.Empty);
 				slot.AddComponent<UISprite>();
 				slot.AddComponent<UIPlayTween>();
-				slots[i] = slot.AddComponent<InvItemHandler>();
+				slot.AddComponent<InvItemHandler>();
 			}
 
 			UILabel itemTitle = SceneParts.Label("labelItemTitle", infoWindow, string.Empty);
@@ -212,61 +206,6 @@ namespace GameHost
 			info.defenseLblGroup = defenseGroup;
 			// opened by an item button's UIPlayTween
 			infoWindow.SetActive(false);
-
-			// The grid is filled after the first frame's updates: PlayerManager has loaded the
-			// player in Awake and ItemManager has read its table in Start.
-			Action fill = null;
-			fill = () =>
-			{
-				Engine.FrameUpdate -= fill;
-				FillInventory(slots);
-			};
-			Engine.FrameUpdate += fill;
-		}
-
-		private static void FillInventory(InvItemHandler[] slots)
-		{
-			if (slots.Length == 0 || slots[0] == null || PlayerManager.use == null || PlayerManager.use.mSevenPlayer == null)
-				return;
-			List<Equipment> items = PlayerManager.use.mSevenPlayer.playerItems;
-			if (items == null)
-				items = PlayerManager.use.mSevenPlayer.playerItems = new List<Equipment>();
-			if (items.Count == 0 && ItemManager.instance != null && ItemManager.instance.equipment_table != null)
-			{
-				foreach (Equipment e in ItemManager.instance.equipment_table)
-					items.Add(CommonUtils.Clone<Equipment>(e));
-				foreach (int id in new int[] { 0, 100 })
-				{
-					Equipment e = ItemManager.instance.getEquipmentByItemId(id);
-					if (e != null)
-						items.Add(CommonUtils.Clone<Equipment>(e));
-				}
-			}
-
-			Dictionary<string, int> seen = new Dictionary<string, int>();
-			for (int i = 0; i < slots.Length; i++)
-			{
-				InvItemHandler slot = slots[i];
-				if (slot == null)
-					continue;
-				if (i >= items.Count)
-				{
-					slot.equipment = null;
-					slot.gameObject.SetActive(false);
-					continue;
-				}
-				Equipment item = items[i];
-				item.invId = i;
-				slot.equipment = item;
-				int count;
-				seen.TryGetValue(item.name, out count);
-				seen[item.name] = ++count;
-				slot.gameObject.name = "item " + item.name + (count > 1 ? " " + count : string.Empty);
-				slot.GetComponent<UISprite>().spriteName = item.spriteName;
-				Transform label = slot.transform.Find("Label");
-				if (label != null)
-					label.GetComponent<UILabel>().text = item.name;
-			}
 		}
 	}
 }
