@@ -553,10 +553,12 @@ public class GameManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Moves list items into the orb totals and player data, then empties the list so a second call
-	/// adds nothing more. A weapon drop adds its quantity to all three orb types.
+	/// adds nothing more: the player data gets only what this call moves. A weapon drop adds its
+	/// quantity to all three orb types.
 	/// </summary>
 	private void SaveCollectedItems()
 	{
+		float weaponOrbBefore = weaponOrbCollected, armorOrbBefore = armorOrbCollected, healthOrbBefore = healthOrbCollected;
 		for(int i = 0; i < treasureList.Count; i++)
 		{
 			switch(treasureList[i].treasureType)
@@ -579,9 +581,9 @@ public class GameManager : MonoBehaviour {
 			}			
 		}
 		
-		PlayerManager.use.playerData.attackOrb += (int)weaponOrbCollected;
-		PlayerManager.use.playerData.defenseOrb += (int)armorOrbCollected;
-		PlayerManager.use.playerData.healthOrb += (int)healthOrbCollected;
+		PlayerManager.use.playerData.attackOrb += (int)(weaponOrbCollected - weaponOrbBefore);
+		PlayerManager.use.playerData.defenseOrb += (int)(armorOrbCollected - armorOrbBefore);
+		PlayerManager.use.playerData.healthOrb += (int)(healthOrbCollected - healthOrbBefore);
 		
 		PlayerManager.use.isPlayerDataDirty = true;
 		PlayerManager.use.SavePlayerData();

@@ -13,12 +13,15 @@ public class MapTutorial : MonoBehaviour {
     private string KEY_POWER_UP = "tutorial_power_up_key_1433";
 
     /// <summary>
-    /// The briefing starts 2 seconds after load, and only while the stored flag is still 0.
+    /// The briefing starts 2 seconds after load, and only while the stored flag is still 0;
+    /// otherwise the overlay is hidden at once.
     /// </summary>
     void Start () {
         int showNewGameBriefing = PlayerPrefs.GetInt(KEY_NEW_GAME_BRIEFING, 0);
         if (showNewGameBriefing == 0) {
             Invoke("playBriefingTutorial", 2f);
+        } else {
+            nguiOverlay.SetActive(false);
         }
     }
 

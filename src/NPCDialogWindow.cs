@@ -214,8 +214,9 @@ public class NPCDialogWindow : MonoBehaviour {
 			lblNpcDialog.text = npcData.dialog[ Random.Range(0, npcData.dialog.Length) ];
 		}
 		
-		// The name is set on every path, after the panel has been chosen.
+		// The name and portrait are set on every path, after the panel has been chosen.
 		lblNpcName.text = npcData.name;
+		spriteNPCPortrait.spriteName = npcData.sprite_name;
 	}
 	
 	/// <summary>

@@ -28,6 +28,8 @@ public class GameOverTests : GameTest
 		Assert.Equal(1f, PlayerManager.use.uis.fillAmount);
 		Assert.Equal(3, StageTests.Saved().runes);
 		Run(Die);
+		saved = StageTests.Saved();
+		Assert.Equal(new[] { 105, 5, 0 }, new[] { saved.attackOrb, saved.defenseOrb, saved.healthOrb });
 		Run("send \"level manager\" RestartLevel", "wait 0.1");
 		Assert.True(Active("game over"));
 		Assert.Equal(3, StageTests.Saved().runes);

@@ -54,6 +54,7 @@ public class TownTests : GameTest
 		Load("Town");
 		Run("wait 3");
 		Assert.False(Active("dialogue box"));
+		Assert.False(Active("tutorialOverlay"));
 	}
 
 	[Fact]
@@ -65,11 +66,13 @@ public class TownTests : GameTest
 		Assert.False(Active("NPC 2/questIcon"));
 		Run("send NPC 1 OnPress true");
 		Assert.Equal("Anya Thundershield", Label("labelNpcName"));
+		Assert.Equal("npc_sprite_anya", Go("spriteNpcPortrait").GetComponent<UISprite>().spriteName);
 		Assert.Equal("Death Comes From On High", Label("questRow 1/labelQuestTitle"));
 		Assert.Equal("", Label("questRow 1/labelQuestStatus"));
 		Assert.False(Active("questRow 2"));
 		Run("send NPC 2 OnPress true");
 		Assert.Equal("Sarah Kerrigan", Label("labelNpcName"));
+		Assert.Equal("npc_sprite_sarah", Go("spriteNpcPortrait").GetComponent<UISprite>().spriteName);
 		Assert.False(Active("groupQuestListing"));
 		Assert.Contains(Label("labelNpcDialog"), new NPCDialogContainer().npc_list[1].dialog);
 	}
