@@ -1,4 +1,5 @@
-using System.Collections.Generic;
+using System;
+using MadLevelManager;
 using UnityEngine;
 
 namespace GameHost
@@ -25,48 +26,10 @@ namespace GameHost
 				LevelSelectScene.Build();
 			else if (name == Tutorial)
 				TutorialScene.Build();
-			else if (StageLevels().Contains(name))
+			else if (Array.IndexOf(MadLevel.GetAllLevelNames(MadLevel.Type.Level, MadLevel.defaultGroupName), name) >= 0)
 				StageScene.Build(name);
 			else
 				Engine.Print("[scene] unknown " + name);
-		}
-
-		/// <summary>
-		/// Every level of the level list (src/Data/levels.txt), in order.
-		/// </summary>
-		public static List<string> Levels()
-		{
-			List<string> levels = new List<string>();
-			string text = Engine.ReadData("Data/levels.txt");
-			if (text == null)
-				return levels;
-			foreach (string line in text.Split('\n'))
-			{
-				string level = line.Trim();
-				if (level.Length > 0 && !level.StartsWith("#"))
-					levels.Add(level);
-			}
-			return levels;
-		}
-
-		/// <summary>
-		/// The stage levels: every listed level except the tutorial.
-		/// </summary>
-		public static List<string> StageLevels()
-		{
-			List<string> levels = Levels();
-			levels.Remove(Tutorial);
-			return levels;
-		}
-
-		/// <summary>
-		/// Every scene the host can build, for help texts.
-		/// </summary>
-		public static List<string> SceneNames()
-		{
-			List<string> names = new List<string> { Home, Intro, SevenConstants.MAP_TOWN, LevelSelect, Tutorial };
-			names.AddRange(StageLevels());
-			return names;
 		}
 	}
 }

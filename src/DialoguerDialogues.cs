@@ -1,6 +1,6 @@
 /// <summary>
-/// The game's dialogues. Generated from the dialogue data (Data/dialogues.txt): one value per
-/// "[Name]" there, numbered in the order the data lists them.
+/// The game's dialogues: one value per "[Name]" in the dialogue data (Data/dialogues.txt),
+/// numbered in the order the data lists them.
 /// </summary>
 public enum DialoguerDialogues
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Optional helper on the boss: shows the skill effect during a skill animation.
+/// The boss's helper: shows the skill effect during a skill animation.
 /// </summary>
 public class EnemySkillManager : MonoBehaviour
 {

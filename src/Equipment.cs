@@ -11,7 +11,6 @@ public class Equipment
 	public string name;
 	public string description;
 	public string spriteName;
-	public int type;
 	/// <summary>
 	/// One of the EQUIPMENT_TYPE codes, e.g. 1005 for a weapon.
 	/// </summary>
@@ -20,7 +19,6 @@ public class Equipment
 	/// 1 (common, white) to 5 (magenta).
 	/// </summary>
 	public int rarity;
-	public int LevelRequired;
 	public int min_damage;
 	public int max_damage;
 	/// <summary>
@@ -33,7 +31,5 @@ public class Equipment
 	/// </summary>
 	public int[] defense_bonus_attributes;
 	public bool isEquiped;
-	public bool isPickedUp;
-	public int listArrayID;
 	public int invId;
 }

@@ -63,11 +63,6 @@ public class ParticleBaseController : MonoBehaviour
 		onTouch(other.gameObject);
 	}
 	
-	void OnCollisionEnter(Collision collision)
-	{
-		onTouch(collision.gameObject);
-	}
-	
 	private void onTouch(GameObject other)
 	{
 		if(hasHit)

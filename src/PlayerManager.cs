@@ -53,11 +53,6 @@ public class PlayerManager : MonoBehaviour
 		}
 		use = this;
 		
-		if(mCamera == null)
-		{
-			mCamera = FindObjectOfType<SevenCamera>();
-		}
-		
 		saveSlot = CommonUtils.DoLoadSelectedSlot();
 		LoadPlayerData();
 		LoadSevenPlayer();

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 /// <summary>
 /// The player's quest log, saved as XML. CommonUtils.SaveQuestProgress encrypts everything under
-/// the root element once the log has entries, so Load reads both that and the plain form.
+/// the root element; Load also reads the plain form.
 /// </summary>
 public class QuestProgressContainer
 {

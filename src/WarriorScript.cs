@@ -438,12 +438,23 @@ public class WarriorScript : FauxGravityBody
 	private void HandleMonsterDeathWithQuest(List<int> questListToProcess)
 	{
 		QuestProgressManager qpm = GetComponent<QuestProgressManager>();
+		bool isChanged = false;
 		foreach(QuestProgressVO qp in qpm.qpc.questProgress)
 		{
-			if(questListToProcess.Contains(qp.quest_id) && !qp.is_completed && ++qp.collected_qty >= qp.req_qty)
-				qp.is_completed = true;
+			if(questListToProcess.Contains(qp.quest_id) && !qp.is_completed)
+			{
+				qp.collected_qty++;
+				if(qp.collected_qty >= qp.req_qty)
+				{
+					qp.is_completed = true;
+				}
+				isChanged = true;
+			}
 		}
-		qpm.SaveQuestProgress();
+		if(isChanged)
+		{
+			qpm.SaveQuestProgress();
+		}
 	}
 	
 	public void ApplyConsumableOrbHeal(int healValue)

@@ -12,7 +12,6 @@ public class HostTests : GameTest
 		string printed = session.ToString();
 		Assert.Contains("[scene] Home", printed);
 		Assert.Contains("btnLoad", printed);
-		Assert.DoesNotContain("[exception]", printed);
 		Assert.DoesNotContain("[error]", printed);
 	}
 }

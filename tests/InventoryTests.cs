@@ -16,7 +16,7 @@ public class InventoryTests : GameTest
 
 	void Open(string button)
 	{
-		Run("send " + button + " OnClick", "send " + button + " OnItemBtnClick");
+		Run("send \"" + button + "\" OnClick", "send \"" + button + "\" OnItemBtnClick");
 	}
 
 	string EquipLabel

@@ -63,12 +63,12 @@ public class TownTests : GameTest
 		Run("wait 0.1");
 		Assert.True(Active("NPC 1/questIcon"));
 		Assert.False(Active("NPC 2/questIcon"));
-		Run("send NPC 1 OnPress true");
+		Run("send \"NPC 1\" OnPress true");
 		Assert.Equal("Anya Thundershield", Label("labelNpcName"));
 		Assert.Equal("Death Comes From On High", Label("questRow 1/labelQuestTitle"));
 		Assert.Equal("", Label("questRow 1/labelQuestStatus"));
 		Assert.False(Active("questRow 2"));
-		Run("send NPC 2 OnPress true");
+		Run("send \"NPC 2\" OnPress true");
 		Assert.Equal("Sarah Kerrigan", Label("labelNpcName"));
 		Assert.False(Active("groupQuestListing"));
 		Assert.Contains(Label("labelNpcDialog"), new NPCDialogContainer().npc_list[1].dialog);
@@ -78,22 +78,22 @@ public class TownTests : GameTest
 	public void AQuestIsAcceptedKilledInAStageCompletedAndPaid()
 	{
 		Load("Town");
-		Run("wait 0.1", "send NPC 1 OnPress true", "send questRow 1 OnClick");
+		Run("wait 0.1", "send \"NPC 1\" OnPress true", "send \"questRow 1\" OnClick");
 		Assert.Equal("Death Comes From On High", Label("labelDetailTitle"));
 		Assert.Equal("Reward(s): 200 EXP ", Label("labelDetailRewards"));
 		Assert.True(Active("btnAccept") && Active("btnDecline") && !Active("btnComplete"));
 		Run("send NPCDialogWindow onNpcDialogDetailsDeclined");
 		Assert.True(Active("groupQuestListing") && !Active("groupQuestDetails"));
 		Assert.Empty(Log.questProgress);
-		Run("send questRow 1 OnClick", "send NPCDialogWindow onConfirmAcceptQuest", "send NPC 1 OnPress true");
+		Run("send \"questRow 1\" OnClick", "send NPCDialogWindow onConfirmAcceptQuest", "send \"NPC 1\" OnPress true");
 		Assert.Equal("[In Progress]", Label("questRow 1/labelQuestStatus"));
 
 		Load("Level 1");
 		Run("wait 0.5", "send \"enemy 1(Clone)\" OnApplyDamageToHitPoints 999.5", "send \"enemy 2(Clone)\" OnApplyDamageToHitPoints 999.5", "wait 0.5");
 		Load("Town");
-		Run("wait 0.1", "send NPC 1 OnPress true");
+		Run("wait 0.1", "send \"NPC 1\" OnPress true");
 		Assert.Equal("[Completed]", Label("questRow 1/labelQuestStatus"));
-		Run("send questRow 1 OnClick");
+		Run("send \"questRow 1\" OnClick");
 		Assert.True(Active("btnComplete") && !Active("btnAccept"));
 		WarriorScript hero = PlayerManager.use.mPlayer.GetComponent<WarriorScript>();
 		int exp = hero.exp;
@@ -101,7 +101,7 @@ public class TownTests : GameTest
 		Assert.Equal(exp + 200, hero.exp);
 		Assert.Contains("Got 200 EXP.", Printed);
 		Assert.True(Log.questProgress[0].isClaimedReward);
-		Run("send NPC 1 OnPress true");
+		Run("send \"NPC 1\" OnPress true");
 		Assert.True(Active("groupNpcDialog") && !Active("groupQuestListing"));
 	}
 
@@ -114,23 +114,23 @@ public class TownTests : GameTest
 		stats.playerLevel = 3;
 		Run("wait 0.1");
 		Assert.False(Active("NPC 1/questIcon"));
-		Run("send NPC 1 OnPress true");
+		Run("send \"NPC 1\" OnPress true");
 		Assert.True(Active("groupNpcDialog"));
 		stats.playerLevel = 4;
-		Run("send NPC 1 OnPress true");
+		Run("send \"NPC 1\" OnPress true");
 		Assert.Equal("Pig Slaughter Part 2", Label("questRow 1/labelQuestTitle"));
 		stats.playerLevel = 6;
-		Run("send NPC 2 OnPress true");
+		Run("send \"NPC 2\" OnPress true");
 		Assert.True(Active("groupNpcDialog"));
 		Log.questProgress.Add(new QuestProgressVO { quest_id = 2, is_completed = true, isClaimedReward = false });
-		Run("send NPC 2 OnPress true");
+		Run("send \"NPC 2\" OnPress true");
 		Assert.True(Active("groupNpcDialog"));
 		Log.questProgress[1].isClaimedReward = true;
 		stats.playerLevel = 5;
-		Run("send NPC 2 OnPress true");
+		Run("send \"NPC 2\" OnPress true");
 		Assert.True(Active("groupNpcDialog"));
 		stats.playerLevel = 6;
-		Run("send NPC 2 OnPress true");
+		Run("send \"NPC 2\" OnPress true");
 		Assert.Equal("Find the Dragon", Label("questRow 1/labelQuestTitle"));
 	}
 

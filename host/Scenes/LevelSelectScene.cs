@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using MadLevelManager;
 using UnityEngine;
 
@@ -18,9 +17,9 @@ namespace GameHost
 			GameObject ui = SceneParts.Obj("Level Select UI");
 			SceneParts.Label("labelTitle", ui, "Level Select");
 
-			List<string> levels = SceneRegistry.Levels();
+			string[] levels = MadLevel.GetAllLevelNames(MadLevel.Type.Level, MadLevel.defaultGroupName);
 			int acquired = 0;
-			for (int i = 0; i < levels.Count; i++)
+			for (int i = 0; i < levels.Length; i++)
 			{
 				string level = levels[i];
 				int stars = LevelStarUtil.CountAcquiredStarsPerLevel(level);
@@ -35,7 +34,6 @@ namespace GameHost
 
 			int available = LevelStarUtil.CountAvailableStars(MadLevel.defaultGroupName);
 			SceneParts.Label("labelTotalStars", ui, "Stars: " + acquired + "/" + available);
-			SceneParts.Label("labelHelp", ui, "play a level with: load LEVEL NAME");
 		}
 	}
 }

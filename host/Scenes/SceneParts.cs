@@ -362,13 +362,10 @@ namespace GameHost
 			GameObject htTarget = Point("hero hud target", hero, new Vector3(0f, 2f, 0f));
 			GameObject forceFx = Obj("hero slash fx", model, false);
 			GameObject shockwavePoint = Point("hero shockwave point", hero, new Vector3(1f, 0.2f, 0f));
-			GameObject levelUpTarget = Obj("hero level up point", hero);
 			GameObject lightGo = Obj("hero light", hero);
 			Light light = lightGo.AddComponent<Light>();
 
 			GameObject groundExplode = EffectPrefab("ground explode fx");
-			GameObject levelUp = Prefab("level up fx");
-			levelUp.AddComponent<UILabel>().text = "LEVEL UP";
 
 			WarriorScript warrior = hero.AddComponent<WarriorScript>();
 			warrior.mainChar = model;
@@ -383,8 +380,6 @@ namespace GameHost
 			warrior.forceFX1 = forceFx;
 			warrior.shockwavePrefabTarget = shockwavePoint;
 			warrior.groundExplodePrefab = groundExplode;
-			warrior.levelUpPrefab = levelUp;
-			warrior.levelUpTarget = levelUpTarget;
 			warrior.playerLight = light;
 			warrior.mHeroSkills = new int[] { 1, 2 };
 			warrior.diveAttackSFX = Clip("dive attack");

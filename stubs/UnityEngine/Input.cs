@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, keys, axes and touches fed by the host through Simulate*.
+// Stand-in for the Unity engine: Input, keys and touches fed by the host through Simulate*.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		static readonly List<KeyValuePair<KeyCode, bool>> s_pendingKeys = new List<KeyValuePair<KeyCode, bool>>();
-		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		static readonly List<Touch> s_touches = new List<Touch>();
 		static readonly List<Touch> s_pendingTouches = new List<Touch>();
 		static readonly Dictionary<int, double> s_lastTapEnd = new Dictionary<int, double>();
@@ -33,11 +32,6 @@ namespace UnityEngine
 			s_pendingTouches.Add(touch);
 		}
 
-		public static void SimulateAxis(string axis, float value)
-		{
-			s_axes[axis] = value;
-		}
-
 		public static bool GetKey(KeyCode key)
 		{
 			return s_held.Contains(key);
@@ -48,11 +42,10 @@ namespace UnityEngine
 			return s_down.Contains(key);
 		}
 
-		// The value last given with SimulateAxis (0 if none).
+		// The host feeds no axis: 0, as with no input.
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			return s_axes.TryGetValue(axisName, out value) ? value : 0f;
+			return 0f;
 		}
 
 		public static int touchCount { get { return s_touches.Count; } }
@@ -144,7 +137,6 @@ namespace UnityEngine
 			s_down.Clear();
 			s_up.Clear();
 			s_pendingKeys.Clear();
-			s_axes.Clear();
 			s_touches.Clear();
 			s_pendingTouches.Clear();
 			s_lastTapEnd.Clear();
