@@ -11,8 +11,8 @@ namespace GameHost
 	///
 	/// PlayerManager sends the player's stats to the NPCs on the second frame, so press an NPC after
 	/// `wait 0.1` or later. Host commands for the town's buttons:
-	///   send NPC 1 OnPress true                       press an NPC (quest list or greeting)
-	///   send questRow 1 OnClick                       open a quest of the list
+	///   send "NPC 1" OnPress true                     press an NPC (quest list or greeting)
+	///   send "questRow 1" OnClick                     open a quest of the list
 	///   send NPCDialogWindow onConfirmAcceptQuest     Accept   (onNpcDialogDetailsDeclined: Decline,
 	///                                                 onCompleteQuest: Complete)
 	///   send "item slot 1" OnClick                    click an item button (opens the item window and

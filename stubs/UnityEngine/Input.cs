@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input, keys and touches fed by the host through Simulate*.
+// Stand-in for the Unity engine: Input, keys (and the axes they make) and touches fed by the host
+// through Simulate*.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,9 +43,13 @@ namespace UnityEngine
 			return s_down.Contains(key);
 		}
 
-		// The host feeds no axis: 0, as with no input.
+		// The default "Horizontal" and "Vertical" axes from the held keys, without smoothing.
 		public static float GetAxis(string axisName)
 		{
+			if (axisName == "Horizontal")
+				return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+			if (axisName == "Vertical")
+				return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
 			return 0f;
 		}
 
