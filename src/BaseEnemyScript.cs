@@ -93,6 +93,8 @@ public class BaseEnemyScript : FauxGravityBody
     private bool hasDetectedEnemy;
     private bool isDead;
     private bool isHit;
+    // The running skill animation, stopped when the enemy dies.
+    private Coroutine skillAnimRoutine;
 
     private URandom.ShuffleBagCollection<float> thebag;
     private List<int> npc_quest_list;
@@ -372,7 +374,7 @@ public class BaseEnemyScript : FauxGravityBody
                         skillFXPrefabInstance.transform.parent = mainChar.transform;
 
                         mainChar.GetComponent<Animation>().Stop();
-                        StartCoroutine(_playSkillAnim(i, skill_damage[i]));
+                        skillAnimRoutine = StartCoroutine(_playSkillAnim(i, skill_damage[i]));
                         // Only the first skill that procs is used; the normal attack is skipped.
                         return;
                     }
@@ -519,9 +521,10 @@ public class BaseEnemyScript : FauxGravityBody
 
     public void instantDetect(bool detect)
     {
-        // Detection is only ever set once here; undetection happens through the delayed coroutine.
-        if (hasDetectedEnemy) return;
+        // Detection is only ever set once here; undetection happens through the delayed coroutine,
+        // which a new detection cancels.
         StopCoroutine("_undetectTarget");
+        if (hasDetectedEnemy) return;
         hasDetectedEnemy = detect;
     }
 
@@ -533,7 +536,7 @@ public class BaseEnemyScript : FauxGravityBody
     {
         removeInArray(forRemovalGO);
         StopCoroutine("_undetectTarget");
-        StartCoroutine(_undetectTarget(seconds));
+        StartCoroutine("_undetectTarget", seconds);
     }
 
     IEnumerator _undetectTarget(float seconds)
@@ -616,7 +619,7 @@ public class BaseEnemyScript : FauxGravityBody
                     // 20. A hit rating of 0 gives an infinite ratio.
                     int dodgeChance = (int)(((float)monsterDodge / (float)playerHitRating) * 100);
                     // Capped at 99 so a hit is always still possible.
-                    dodgeChance = dodgeChance > 100 ? 99 : dodgeChance;
+                    dodgeChance = dodgeChance >= 100 ? 99 : dodgeChance;
 
                     Dictionary<float, int> attackdict = new Dictionary<float, int>();
                     attackdict[1f] = dodgeChance;
@@ -667,6 +670,7 @@ public class BaseEnemyScript : FauxGravityBody
         if (hitpoints <= 0)
         {
             cancelAttackAnimation();
+            if (skillAnimRoutine != null) StopCoroutine(skillAnimRoutine);
             // isDead stops both the think loop and new attacks; collisions are turned off so the
             // corpse can no longer be hit.
             isDead = true;

@@ -500,8 +500,7 @@ public class CommonUtils {
 	}
 
 	/// <summary>
-	/// All three slots map to the same quest file, so saving any slot overwrites the quest progress
-	/// of the others.
+	/// Each slot has its own quest file.
 	/// </summary>
 	public static void SaveQuestProgress(QuestProgressContainer qpc, string PATH_FOR_SAVE, int saveSlot) {
 		qpc.Save(Path.Combine(PATH_FOR_SAVE, CommonUtils.getQuestProgressXmlFileBySaveSlotId(saveSlot)));		
@@ -735,10 +734,10 @@ public class CommonUtils {
 					return "_qpp11alskdjfSA39_2.dat";
 			
 			case 2:
-					return "_qpp11alskdjfSA39_2.dat";
+					return "_qpp21alskdjfSA39_2.dat";
 			
 			case 3:
-					return "_qpp11alskdjfSA39_2.dat";
+					return "_qpp31alskdjfSA39_2.dat";
 			
 			default:
 					return "_qpp11alskdjfSA39_2.dat";

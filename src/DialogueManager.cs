@@ -30,7 +30,7 @@ public class DialogueManager : MonoBehaviour
         Dialoguer.StartDialogue(dialog, callback);
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         // Detaches the handlers so a dialogue started after this box is gone no longer reaches it.
         Dialoguer.events.onStarted -= onDialogueStarted;
@@ -123,6 +123,15 @@ public class DialogueManager : MonoBehaviour
     {
         hideChoiceButtons();
         Dialoguer.ContinueDialogue(choiceIndex);
+
+        // A choice may end the dialogue too; then the container is hidden the same way.
+        if (!isShowing)
+        {
+            dialogueContainer.transform.DOShakeScale(0.3f, 0.5f, 10, 30f).OnComplete(() =>
+                {
+                    dialogueContainer.SetActive(false);
+                });
+        }
     }
 
     private void hideChoiceButtons()

@@ -98,6 +98,8 @@ public class EnemyAI : FauxGravityBody
 		}
 	}
 	public bool isDead = false;
+	// The running skill animation, stopped when the enemy dies.
+	Coroutine skillAnimRoutine;
 	bool isRotating = false;
 	public bool canAttack = false;
 	bool isAttacking = false;
@@ -509,7 +511,7 @@ public class EnemyAI : FauxGravityBody
 						go.transform.parent = go_Animation.transform;
 						
 						go_Animation.GetComponent<Animation>().Stop();
-						StartCoroutine(_playSkillAnim(i, skill_damage[i]));
+						skillAnimRoutine = StartCoroutine(_playSkillAnim(i, skill_damage[i]));
 						
 						break;
 					}
@@ -560,7 +562,7 @@ public class EnemyAI : FauxGravityBody
 		
 		int dodgeProb = (int)(baseDex * 0.65f);
 		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, 
-			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ baseHit, damage }));
+			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ dodgeProb, damage }));
 	}
 	
 	private void fireProjectile(int damage, int skill_idx)
@@ -1016,15 +1018,20 @@ public class EnemyAI : FauxGravityBody
 		if(slashFX_prefab != null)
 		{
 			GameObject go = GenericObjectPooling.instance.getPooledObject(slashFX_prefab);
-			Vector3 pos = transform.position;
-			pos.y += 0.3f;
-			go.transform.position = pos;
-			go.SetActive(true);
+			// An exhausted pool returns null, and then no slash effect is shown.
+			if(go != null)
+			{
+				Vector3 pos = transform.position;
+				pos.y += 0.3f;
+				go.transform.position = pos;
+				go.SetActive(true);
+			}
 		}
 		
 		if(hitpoints <= 0)
 		{
 			isDead = true;
+			if(skillAnimRoutine != null) StopCoroutine(skillAnimRoutine);
 			
 			Messenger.Broadcast<List<int>>(SevenConstants.eventQuestMonsterDeath, npc_quest_list);
 			Messenger.Broadcast<int>(SevenConstants.eventPlayerGetExp, expToGive);
@@ -1054,10 +1061,13 @@ public class EnemyAI : FauxGravityBody
 	
 	#region When disabled/enabled
 	
+	// The indicator made on enable, destroyed on disable.
+	private GameObject locatorClone;
+	
 	void OnEnable()
 	{
 		// A new indicator is instantiated on every enable, with its sprite hidden.
-		GameObject locatorClone = (GameObject)Instantiate(Resources.Load("UI/enemyIndicatorNormal", typeof(GameObject)));
+		locatorClone = (GameObject)Instantiate(Resources.Load("UI/enemyIndicatorNormal", typeof(GameObject)));
 		if(locatorClone)
 		{
 			locatorClone.transform.parent = HudRootCon.go.transform;
@@ -1070,7 +1080,7 @@ public class EnemyAI : FauxGravityBody
 	
 	void OnDisable()
 	{
-		
+		Destroy(locatorClone);
 	}
 	#endregion
 }

@@ -97,6 +97,8 @@ public class EnemyBossAI : FauxGravityBody
 	private string currDir = "right";
 
 	public bool isDead = false;
+	// The running skill animation, stopped when the boss dies.
+	private Coroutine skillAnimRoutine;
 	private bool isRotating = false;
 
 	private float rotationSpeed = 0.25f;	
@@ -368,8 +370,8 @@ public class EnemyBossAI : FauxGravityBody
 			m_Attractor.Attract(this);
 		}
 		
-		// No chasing while attacking, turning or skilling. Force is added only below f_MaxSpeed.
-		if(moveToTarget == true && playerTarget != null && canAttack == false && isRotating == false && isSkilling == false) {
+		// No chasing while attacking, turning, skilling or dead. Force is added only below f_MaxSpeed.
+		if(moveToTarget == true && playerTarget != null && canAttack == false && isRotating == false && isSkilling == false && isDead == false) {
 			Transform transform = go_Character.transform;
 			if(mRigidbody.velocity.magnitude < f_MaxSpeed) {
 				// distX is rounded, so within about half a unit neither branch runs and
@@ -492,10 +494,10 @@ public class EnemyBossAI : FauxGravityBody
                         // Index 1 always uses the teleporting skill sequence instead of the
                         // generic animation.
                         if (i == 1) {
-                            StartCoroutine(SKSkill2Sequence());
+                            StartCoroutine("SKSkill2Sequence");
                         }
                         else {
-                            StartCoroutine(_playSkillAnim(i, skill_damage[i]));
+                            skillAnimRoutine = StartCoroutine(_playSkillAnim(i, skill_damage[i]));
                         }
                         return;
                     }
@@ -922,10 +924,13 @@ public class EnemyBossAI : FauxGravityBody
 
         if (slashFX_prefab != null) {
             GameObject obj = GenericObjectPooling.instance.getPooledObject(slashFX_prefab);
-			Vector3 pos = this.transform.position;
-            pos.y += 0.3f;
-			obj.transform.position = pos;
-            obj.SetActive(true);
+            // An exhausted pool returns null, and then no slash effect is shown.
+            if (obj != null) {
+                Vector3 pos = this.transform.position;
+                pos.y += 0.3f;
+                obj.transform.position = pos;
+                obj.SetActive(true);
+            }
         }
 
         // All five non-animation FSMs are dereferenced here, so each must exist on a child. Only
@@ -933,6 +938,7 @@ public class EnemyBossAI : FauxGravityBody
         if (hitpoints <= 0) {
 
             isDead = true;
+            if (skillAnimRoutine != null) StopCoroutine(skillAnimRoutine);
             // Broadcasts the matching quest ids, which may be an empty list.
             Messenger.Broadcast<List<int>>(SevenConstants.eventQuestMonsterDeath, npc_quest_list);
             Messenger.Broadcast<int>(SevenConstants.eventPlayerGetExp, expToGive);
@@ -1033,7 +1039,7 @@ public class EnemyBossAI : FauxGravityBody
 		GameObject skillFXGO = (GameObject)Instantiate(skillFXPrefab, go_Character.transform.position, go_Character.transform.rotation);
 		skillFXGO.transform.parent = go_Character.transform;
 		go_Animation.GetComponent<Animation>().Stop();
-		StartCoroutine(SKSkill2Sequence());
+		StartCoroutine("SKSkill2Sequence");
 	}
 
 	/// <summary>
@@ -1118,9 +1124,12 @@ public class EnemyBossAI : FauxGravityBody
 	}
     #endregion
 
+	// The indicator made on enable, destroyed on disable.
+	private GameObject indicator;
+
 	private void OnEnable() {
         // The indicator starts with its sprite disabled and follows this transform.
-        GameObject indicator = (GameObject)Instantiate(Resources.Load("UI/enemyIndicatorBoss", typeof(GameObject)));
+        indicator = (GameObject)Instantiate(Resources.Load("UI/enemyIndicatorBoss", typeof(GameObject)));
         if(indicator) {
             indicator.transform.parent = HudRootCon.go.transform;
             indicator.transform.localScale = new Vector3(1,1,1);
@@ -1131,6 +1140,6 @@ public class EnemyBossAI : FauxGravityBody
 	}
 	
 	private void OnDisable() {
-		
+		Destroy(indicator);
 	}
 }

@@ -48,7 +48,7 @@ public class GameGestureController : MonoBehaviour {
 			}
 			
 			//set current tap time for detection of double tap in frames
-			if (Time.time < _doubleTapTimeD + doubleTapDetectDelay)
+			if (Time.time < _doubleTapTimeD + doubleTapDetectDelay && checkPlayerIsActive())
 			{	
 				ws.OnPlayerDashPress();
 			}	
@@ -62,9 +62,9 @@ public class GameGestureController : MonoBehaviour {
 
     private void pressHandler(object sender, TouchScript.Events.GestureStateChangeEventArgs gestureStateChangeEventArgs)
     {
-        // Press and release react to any state change, not only Recognized. Left and right
-        // controllers drive separate directions.
-        if (checkPlayerIsActive() && !GameManager.instance.isGamePaused)
+        // Press reacts only when recognized, not when the gesture resets after the finger lifts;
+        // release reacts to any state change. Left and right controllers drive separate directions.
+        if (gestureStateChangeEventArgs.State == TouchScript.Gestures.Gesture.GestureState.Recognized && checkPlayerIsActive() && !GameManager.instance.isGamePaused)
         {
             if (isLeftGestureController)
             {

@@ -40,7 +40,7 @@ public class Joystick : MonoBehaviour
     private static List<Joystick> joysticks;   // A list of active joysticks, used for multitouch.
     /// <summary>
     /// Static, so the tagged joysticks are collected once, by the first joystick to wake, and
-    /// shared by all.
+    /// shared by all; a destroyed joystick clears it so the next scene's joysticks are collected.
     /// </summary>
     private static bool enumeratedJoysticks = false;
     private static string joysticksTag = "joystick";           // Tagged gameObject that will house joystick mono scripts.
@@ -143,6 +143,12 @@ public class Joystick : MonoBehaviour
             guiBoundary.min.y = defaultRect.y - guiTouchOffset.y;
             guiBoundary.max.y = defaultRect.y + guiTouchOffset.y;
         }
+    }
+
+
+    private void OnDestroy()
+    {
+        enumeratedJoysticks = false;
     }
 
 

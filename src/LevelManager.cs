@@ -70,6 +70,10 @@ public class LevelManager : MonoBehaviour {
 			PlayerManager.use.isPlayerDataDirty = true;
 			PlayerManager.use.SavePlayerData();
 			if (MadLevel.HasNext (MadLevel.Type.Level)) {
+				// Resets the time scale so the transition runs and the next scene does not start paused.
+				if (Time.timeScale == 0) {
+					Time.timeScale = 1;
+				}
 				if (TransitionManager.Instance) {
 					TransitionManager.Instance.PlaySceneTransitionWithCallback (()=> 
 						{

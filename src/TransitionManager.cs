@@ -25,6 +25,10 @@ public  class TransitionManager : MonoBehaviour {
 	}
 	
 	void Start () {
+		// The reveal runs on scaled time, so a scene entered with the game paused is unpaused first.
+		if (Time.timeScale == 0f) {
+			Time.timeScale = 1f;
+		}
 		// The reveal starts half a second after load.
 		Invoke("PlayInTransition", .5f);
 	}
@@ -41,8 +45,7 @@ public  class TransitionManager : MonoBehaviour {
 		introSequence.Append(loadingGroup.DOLocalMoveY(-550, .4f).SetEase(Ease.OutExpo));
 		introSequence.Append(ImageOverlay.DOFade(0, 0.3f).SetEase(Ease.OutExpo));
 		introSequence.OnComplete(()=>{			
-			// Sets the speed back to normal in case the previous scene left the game paused or
-			// slowed.
+			// Sets the speed back to normal in case the previous scene left the game slowed.
 			if (Time.timeScale != 1f) {
 				Time.timeScale = 1f;
 			}

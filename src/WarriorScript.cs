@@ -255,6 +255,15 @@ public class WarriorScript : FauxGravityBody
 		// end of remove all event listeners
 	}
 	
+	void OnDestroy ()
+	{
+		// The camera's flick gesture may outlive the hero.
+		if (PlayerManager.use && PlayerManager.use.mCamera && PlayerManager.use.mCamera.GetComponent<TouchScript.Gestures.FlickGesture>() != null)
+		{
+			PlayerManager.use.mCamera.GetComponent<TouchScript.Gestures.FlickGesture>().StateChanged -= flickToJumpHandler;
+		}
+	}
+	
 	void onWeaponMounted(WeaponAttributes weaponAttributes){
 		if(leftSwipe)
 		{

@@ -120,8 +120,10 @@ public class CommonUtilsTests : GameTest
 		QuestProgressContainer qpc = new QuestProgressContainer();
 		qpc.questProgress.Add(new QuestProgressVO { quest_id = 4, req_qty = 3 });
 		CommonUtils.SaveQuestProgress(qpc, dataPath, 3);
-		QuestProgressVO q = QuestProgressContainer.Load(Path.Combine(dataPath, CommonUtils.getQuestProgressXmlFileBySaveSlotId(1))).questProgress[0];
+		QuestProgressVO q = QuestProgressContainer.Load(Path.Combine(dataPath, CommonUtils.getQuestProgressXmlFileBySaveSlotId(3))).questProgress[0];
 		Assert.Equal(new[] { 4, 3 }, new[] { q.quest_id, q.req_qty });
+		// Each slot keeps its own quest log.
+		Assert.False(File.Exists(Path.Combine(dataPath, CommonUtils.getQuestProgressXmlFileBySaveSlotId(1))));
 		Equipment copy = CommonUtils.Clone(ec.equipments[0]);
 		copy.bonus_stats[0] = 9;
 		Assert.Equal("Sword", copy.name);

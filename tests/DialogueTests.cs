@@ -42,7 +42,7 @@ public class DialogueTests : GameTest
 	}
 
 	[Fact]
-	public void AfterASceneChangeADialogueReachesOnlyTheLiveBox()
+	public void AfterASceneChangeADialogueReachesOnlyTheLiveBoxAndAnEndingChoiceClosesIt()
 	{
 		Load("Level Tutorial");
 		GameObject oldBox = Find("dialogue box");
@@ -51,6 +51,8 @@ public class DialogueTests : GameTest
 		Run("wait 1.2");
 		Assert.True(Find("dialogue box").activeSelf);
 		Assert.False(oldBox.activeSelf);
+		Run(Cont, Cont + " 0", Cont + " 0", "wait 1");
+		Assert.False(Find("dialogue box").activeSelf);
 	}
 
 	[Fact]
@@ -71,5 +73,12 @@ public class DialogueTests : GameTest
 		Load("Home");
 		Run("set TransitionManager TransitionManager.ImageOverlay null", "send HomeManager startNewGameOverwrite");
 		Assert.Equal("Level Tutorial", Application.loadedLevelName);
+
+		// A scene entered with the game paused still reveals itself and runs.
+		Run("send \"level manager\" PauseGame");
+		Load("Level 1");
+		Run("wait 4");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Find("imgTransitionOverlay").activeSelf);
 	}
 }

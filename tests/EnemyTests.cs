@@ -105,6 +105,13 @@ public class EnemyTests : GameTest
 		// Cooldowns: 6 s (melee) and 8 s (ranged) from their casts.
 		Run("wait 5.5");
 		Assert.Equal(new[] { false, false }, ai.isSkillInCooldown);
+		// Killed while a skill plays, it lands no more damage.
+		ai.skill_proc_chance = new[] { 100, -1 };
+		hits = Shown("hero hudtext(Clone)");
+		Run("send \"enemy 4(Clone)\" DoSkillTriggerCheck");
+		Assert.True(ai.isSkilling);
+		Run(StageTests.Kill("enemy 4"), "wait 0.5");
+		Assert.Equal(hits, Shown("hero hudtext(Clone)"));
 	}
 
 	[Fact]
@@ -124,6 +131,13 @@ public class EnemyTests : GameTest
 		Assert.False(boss.GetComponent<EnemySkillManager>().skillFX.activeSelf);
 		Run("wait 0.5");
 		Assert.True(boss.GetComponent<EnemySkillManager>().skillFX.activeSelf);
+		// Killed while a skill plays, it lands no more damage.
+		boss.isSkillInCooldown[0] = false;
+		hits = Shown("hero hudtext(Clone)");
+		Run("wait 0.2", "send \"boss(Clone)\" DoSkillTriggerCheck");
+		Assert.True(boss.isSkilling);
+		Run(StageTests.Kill("boss"), "wait 1.5");
+		Assert.Equal(hits, Shown("hero hudtext(Clone)"));
 	}
 
 	static bool AtPoint(Component c, Vector3[] points, int first)
@@ -163,6 +177,16 @@ public class EnemyTests : GameTest
 		boss.transform.position = Vector3.zero;
 		Run("send \"boss(Clone)\" CancelTeleportSequence");
 		Assert.True(AtPoint(boss, points, 2));
+
+		// Cancelled while the skill sequence runs, it neither hides nor teleports again.
+		boss.skill_proc_chance = new[] { -1, 100 };
+		Run("send \"boss(Clone)\" DoSkillTriggerCheck", "wait 0.5");
+		Assert.True(boss.isSkilling);
+		Run("send \"boss(Clone)\" CancelTeleportSequence", "wait 0.8");
+		Assert.True(boss.go_Animation.activeSelf);
+		int laughs = Printed.Split("Nyahahaha!").Length;
+		Run("wait 1");
+		Assert.Equal(laughs, Printed.Split("Nyahahaha!").Length);
 	}
 
 	[Fact]
@@ -176,6 +200,13 @@ public class EnemyTests : GameTest
 		// On the lower hemisphere it still heads for the hero's side.
 		Assert.InRange(be.position.x, -1f, x - 1f);
 		Assert.Equal("Walk", Clip("base enemy model"));
+		// Detected again during the countdown of a leave, it keeps chasing.
+		Run("send \"base enemy\" undetectTarget 0.5 \"hero(Clone)\"", "wait 0.3", "send \"base enemy\" instantDetect true", "wait 0.5");
+		x = be.position.x;
+		Run("wait 0.5");
+		Assert.True(be.position.x < x - 0.3f);
+		Assert.Equal("Walk", Clip("base enemy model"));
+		Run("set \"base enemy\" BaseEnemyScript.targets \"hero(Clone)\"");
 		// Its target box passes the hero's hit box on, so the hero's strikes count.
 		Run("contact \"base enemy target box\" heroHitBox", "send \"base enemy\" playAttackAnim", "wait 3");
 		Assert.True(Of<BaseEnemyScript>("base enemy").hitpoints < 60);
@@ -187,10 +218,19 @@ public class EnemyTests : GameTest
 		Run("wait 3");
 		Assert.Equal(hits, Shown("hero hudtext(Clone)"));
 
+		// Killed while a skill plays, it lands no more damage.
+		BaseEnemyScript script = Of<BaseEnemyScript>("base enemy");
+		script.skill_proc_chance = new[] { 100 };
+		script.skillDamageInterval = new[] { 0.8f };
+		Run("set \"base enemy\" BaseEnemyScript.targets \"hero(Clone)\"", "send \"base enemy\" instantDetect true", "send \"base enemy\" playAttackAnim");
+		Assert.Equal("Skill", Clip("base enemy model"));
 		Run("set \"base enemy\" BaseEnemyScript.hitpoints 1", "contact \"base enemy target box\" heroHitBox");
 		for (int i = 0; i < 100 && Clip("base enemy model") != "Death"; i++)
 			Engine.Step();
 		Assert.Equal("Death", Clip("base enemy model"));
+		hits = Shown("hero hudtext(Clone)");
+		Run("wait 1.5");
+		Assert.Equal(hits, Shown("hero hudtext(Clone)"));
 		for (int i = 0; i < 100 && Find("base enemy") != null; i++)
 			Engine.Step();
 		Assert.Null(Find("base enemy"));

@@ -48,6 +48,11 @@ public class GameOverTests : GameTest
 		Run("send \"level manager\" PauseGame", "send \"level manager\" ReturnToLevelSelect", "wait 3");
 		Assert.Equal("Level Select", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
+		// Moving on to the next level unpauses too, so its transition runs.
+		Load("Level 1");
+		Run("send \"level manager\" PauseGame", "send \"level manager\" NextLevel", "wait 3");
+		Assert.Equal("Level 2", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

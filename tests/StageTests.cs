@@ -33,6 +33,10 @@ public class StageTests : GameTest
 		Assert.Equal(45f, first.hitpoints);
 		Assert.Equal((6, DropTreasureManager.ItemType.WeaponOrb, 5), (first.base_damage, first.treasureDropType, first.quantity));
 		Assert.False(Active("enemy 3(Clone)"));
+		// Hits past the four pooled slash effects still count, and the last one kills.
+		Run("set pool GenericObjectPooling.willGrow false");
+		for (int i = 0; i < 4; i++)
+			Run("send \"enemy 1(Clone)\" OnApplyDamageToHitPoints 1.5");
 		Run(Kill("enemy 1"), "wait 1");
 		Assert.False(Active("enemy 3(Clone)"));
 		Run(Kill("enemy 2"), "wait 0.1");

@@ -27,5 +27,17 @@ namespace TouchScript.Gestures
 				StateChanged(this, new GestureStateChangeEventArgs(mState));
 			}
 		}
+
+		/// <summary>Host hook: the finger of a recognized gesture lifted; State goes back to Possible
+		/// and StateChanged is raised.</summary>
+		public void SimulateReset()
+		{
+			if (mState != GestureState.Recognized) return;
+			mState = GestureState.Possible;
+			if (StateChanged != null)
+			{
+				StateChanged(this, new GestureStateChangeEventArgs(mState));
+			}
+		}
 	}
 }

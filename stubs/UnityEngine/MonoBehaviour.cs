@@ -57,6 +57,12 @@ namespace UnityEngine
 			}
 		}
 
+		// Stops that coroutine of this script, however it was started.
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (ReferenceEquals(routine.m_owner, this)) Engine.StopCoroutine(routine);
+		}
+
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in Engine.s_coroutines.ToArray())
