@@ -21,19 +21,19 @@ namespace TouchScript.Gestures
 		/// <summary>Host hook: the gesture was made; State becomes Recognized and StateChanged is raised.</summary>
 		public void SimulateRecognized()
 		{
-			mState = GestureState.Recognized;
-			if (StateChanged != null)
-			{
-				StateChanged(this, new GestureStateChangeEventArgs(mState));
-			}
+			SetState(GestureState.Recognized);
 		}
 
 		/// <summary>Host hook: the finger of a recognized gesture lifted; State goes back to Possible
 		/// and StateChanged is raised.</summary>
 		public void SimulateReset()
 		{
-			if (mState != GestureState.Recognized) return;
-			mState = GestureState.Possible;
+			if (mState == GestureState.Recognized) SetState(GestureState.Possible);
+		}
+
+		private void SetState(GestureState state)
+		{
+			mState = state;
 			if (StateChanged != null)
 			{
 				StateChanged(this, new GestureStateChangeEventArgs(mState));
