@@ -361,9 +361,8 @@ public class BaseEnemyScript : FauxGravityBody
                     // miss weight never drops below 1, so with 30 the weights are 30 and 70.
                     attackdict[2f] = 100 - skill_proc_chance[i] <= 0 ? 1 : 100 - skill_proc_chance[i];
                     thebag = urand.ShuffleBag(attackdict);
-                    float nextAtk = thebag.Next();
 
-                    if (nextAtk == 1)
+                    if (thebag.Next() == 1)
                     {
                         isSkillInCooldown[i] = true;
                         isSkilling = true;
@@ -649,7 +648,7 @@ public class BaseEnemyScript : FauxGravityBody
                         }
                         else
                         {
-                            hudtext.Add((object)damageToTake, Color.white, 0f);
+                            hudtext.Add(damageToTake, Color.white, 0f);
                         }
 
                         OnApplyDamageToHitPoints(damageToTake);

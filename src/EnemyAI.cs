@@ -88,11 +88,11 @@ public class EnemyAI : FauxGravityBody
 			{
 				if(_moveToTarget)
 				{
-					animationControl(101); //to run
+					animationControl((int)SevenConstants.MonsterAnimState.MOVE); //to run
 				}
 				else
 				{
-					animationControl(100); //to idle
+					animationControl((int)SevenConstants.MonsterAnimState.IDLE); //to idle
 				}
 			}
 		}
@@ -113,7 +113,7 @@ public class EnemyAI : FauxGravityBody
 	
 	public float aggroDuration = 3f;
 	
-	bool isUpperHemishpere = true;
+	bool isUpperHemisphere = true;
 	
 	public GameObject go_Animation;
 	public GameObject go_HitBox;
@@ -183,7 +183,7 @@ public class EnemyAI : FauxGravityBody
 		attackAnimation = go_Animation.GetComponent<Animation>()[attackAnimName];
 		attackSequenceLength = attackAnimation.length;
 		
-		isUpperHemishpere = spawnData.isUpperHemishpere;
+		isUpperHemisphere = spawnData.isUpperHemishpere;
 		mGravityID = spawnData.mGravityID;
 		m_Attractor = GameManager.instance.m_Attractor[0];
 		
@@ -251,16 +251,16 @@ public class EnemyAI : FauxGravityBody
 		{
 			switch(animationState)
 			{
-				case 100:
+				case (int)SevenConstants.MonsterAnimState.IDLE:
 					FSMAnimationControl.Fsm.Event("To Idle");
 					break;
-				case 101:
+				case (int)SevenConstants.MonsterAnimState.MOVE:
 					FSMAnimationControl.Fsm.Event("Play Run Anim");
 					break;
-				case 102:
+				case (int)SevenConstants.MonsterAnimState.ATTACK:
 					FSMAnimationControl.Fsm.Event("Play Attack Anim");
 					break;
-				case 103:
+				case (int)SevenConstants.MonsterAnimState.DEATH:
 					FSMAnimationControl.Fsm.Event("Play Death Anim");
 					break;
 			}
@@ -378,7 +378,7 @@ public class EnemyAI : FauxGravityBody
 				{
 					// On the lower hemisphere local right points the other way on screen, so the
 					// force sign is reversed.
-					if(isUpperHemishpere)
+					if(isUpperHemisphere)
 					{
 						force_direction = f_Force;
 						if(!currDir.Equals("right"))
@@ -405,7 +405,7 @@ public class EnemyAI : FauxGravityBody
 				{
 					if(hMove != 0 && (playerTarget.transform.position.x < transform.position.x))
 					{
-						if(isUpperHemishpere)
+						if(isUpperHemisphere)
 						{
 							force_direction = -f_Force;
 							if(!currDir.Equals("left"))
@@ -430,7 +430,7 @@ public class EnemyAI : FauxGravityBody
 				
 				if(!isMoving)
 				{
-					animationControl(101);
+					animationControl((int)SevenConstants.MonsterAnimState.MOVE);
 					isMoving = true;
 				}
 				
@@ -550,19 +550,19 @@ public class EnemyAI : FauxGravityBody
 	{
 		if (playerTarget == null) return;
 		
-		int dodgeProb = (int)(baseDex * 0.5f);
-		// The payload order is {dodge value, damage}. baseDex 5 gives (int)2.5 = 2.
+		int hitRating = (int)(baseDex * 0.5f);
+		// The payload order is {hit rating, damage}. baseDex 5 gives (int)2.5 = 2.
 		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, 
-			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ dodgeProb, base_damage }));
+			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ hitRating, base_damage }));
 	}
 	
 	public void applyDamageToTargets(int damage)
 	{
 		if (playerTarget == null) return;
 		
-		int dodgeProb = (int)(baseDex * 0.65f);
+		int hitRating = (int)(baseDex * 0.65f);
 		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, 
-			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ dodgeProb, damage }));
+			new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ hitRating, damage }));
 	}
 	
 	private void fireProjectile(int damage, int skill_idx)
@@ -636,10 +636,10 @@ public class EnemyAI : FauxGravityBody
 		}
 
 		int[] damage_effect_array = ((int[])_arrayDamage[0]);
-		string damage_effect_tyoe = ((string)_arrayDamage[1]);
+		string damage_effect_type = ((string)_arrayDamage[1]);
 		
 		// Melee damage applies only while isHit is set. Particle attacks skip that check.
-		if(isHit || damage_effect_tyoe.Equals("atktypeparticle"))
+		if(isHit || damage_effect_type.Equals("atktypeparticle"))
 		{
 			// Once hitpoints reach zero, later hits are ignored, so the death branch in
 			// OnApplyDamageToHitPoints runs once.
@@ -663,7 +663,7 @@ public class EnemyAI : FauxGravityBody
 					// Defence takes off 5% and rounds up. 10 gives 9.5, then 10; 20 gives 19.
 					float damageToTake = Mathf.CeilToInt(damage_effect_array[1] - (baseDef * damage_effect_array[1]));
 					
-					int critProb = (int)damage_effect_array[2];
+					int critProb = damage_effect_array[2];
 					_dict = new Dictionary<float, int>();
 					_dict[1.0f] = critProb;
 					_dict[2.0f] = (100 - critProb) <= 0 ? 1 : (100 - critProb);
@@ -671,7 +671,7 @@ public class EnemyAI : FauxGravityBody
 
 					// The guard break must run before the shield check. Otherwise the breaking hit
 					// would itself be reduced to 1.
-					if(isShieldUp && damage_effect_tyoe.Equals("atktypeguardbreak"))
+					if(isShieldUp && damage_effect_type.Equals("atktypeguardbreak"))
 					{
 						isShieldUp = false;
 						shieldModel.SetActive(false);
@@ -915,14 +915,14 @@ public class EnemyAI : FauxGravityBody
 		}
 		
 		// Attack equipment
-		equipment.min_damage = equipment.min_damage > 0 ? Mathf.CeilToInt((float)(equipment.min_damage * rarityMultiplier)) : equipment.min_damage;
+		equipment.min_damage = equipment.min_damage > 0 ? Mathf.CeilToInt((float)equipment.min_damage * rarityMultiplier) : equipment.min_damage;
 		equipment.max_damage = equipment.max_damage > 0 ? Mathf.CeilToInt((float)equipment.max_damage * rarityMultiplier) : equipment.max_damage;
 		
 		// Defence equipment damage boost
 		equipment.defense = equipment.defense > 0 ? Mathf.CeilToInt((float)equipment.defense * rarityMultiplier) : equipment.defense;
 		
-		// Accesory equipment stats boost 
-		if(equipment.equipment_type == 1005)
+		// Weapon stats boost 
+		if(equipment.equipment_type == (int)EQUIPMENT_TYPE.WEAPON)
 		{
 			for(int i = 0; i < equipment.bonus_stats.Length; i++)
 			{
@@ -945,7 +945,7 @@ public class EnemyAI : FauxGravityBody
 		
 		int ct = 0;
 		
-		if(equipment.equipment_type == 1005) // Generate stats from accessory collection
+		if(equipment.equipment_type == (int)EQUIPMENT_TYPE.WEAPON) // Generate stats from weapon collection
 		{
 			for(int i = 0; i < equipment.bonus_stats.Length; i++) // loop through bonus_stats 
 			{
@@ -1042,7 +1042,7 @@ public class EnemyAI : FauxGravityBody
 			pos.y = -2;
 			go_HitBox.transform.localPosition = pos;
 			
-			animationControl(103);
+			animationControl((int)SevenConstants.MonsterAnimState.DEATH);
 			
 			FSMAggroHandler.enabled = false;
 			FSMRangeFinder.enabled = false;

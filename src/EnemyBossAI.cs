@@ -217,8 +217,7 @@ public class EnemyBossAI : FauxGravityBody
 		// instantiate teleport points list
 		teleportPointsList = new GameObject[teleportPointsParentGO.transform.childCount];
 		for(int i=0;i< teleportPointsParentGO.transform.childCount; i++) {
-			GameObject tele_go = teleportPointsParentGO.transform.GetChild(i).gameObject;
-			teleportPointsList[i] = tele_go;
+			teleportPointsList[i] = teleportPointsParentGO.transform.GetChild(i).gameObject;
 		}
 	}
 
@@ -283,11 +282,11 @@ public class EnemyBossAI : FauxGravityBody
 		QuestContainer container = new QuestContainer();
 		npc_quest_list = new List<int>();
 		for(int i = 0; i<container.quest_list.Count; i++) {
-			QuestVO quest_list = container.quest_list[i];
+			QuestVO quest = container.quest_list[i];
 
 			// Collects the ids of every quest whose monster_id matches this boss.
-			if(quest_list.monster_id == monster_id) {
-				npc_quest_list.Add(quest_list.id);
+			if(quest.monster_id == monster_id) {
+				npc_quest_list.Add(quest.id);
 			}
 		}
 	}
@@ -296,8 +295,8 @@ public class EnemyBossAI : FauxGravityBody
 	/// One HUD text shows speech and misses; the other shows damage numbers. Both follow htTarget.
 	/// </summary>
 	private void initHudText() {
-		GameObject hudGo = (GameObject)NGUITools.AddChild(HudRootCon.go, hudTextPrefab);
-		GameObject hudGoDamage = (GameObject)NGUITools.AddChild(HudRootCon.go, hudTextDamagePrefab);
+		GameObject hudGo = NGUITools.AddChild(HudRootCon.go, hudTextPrefab);
+		GameObject hudGoDamage = NGUITools.AddChild(HudRootCon.go, hudTextDamagePrefab);
 
 		UIFollowTarget uift = hudGo.GetComponentInChildren<UIFollowTarget>();
 		UIFollowTarget uiftdamage = hudGoDamage.GetComponentInChildren<UIFollowTarget>();
@@ -372,7 +371,7 @@ public class EnemyBossAI : FauxGravityBody
 		
 		// No chasing while attacking, turning, skilling or dead. Force is added only below f_MaxSpeed.
 		if(moveToTarget == true && playerTarget != null && canAttack == false && isRotating == false && isSkilling == false && isDead == false) {
-			Transform transform = go_Character.transform;
+			Transform characterTransform = go_Character.transform;
 			if(mRigidbody.velocity.magnitude < f_MaxSpeed) {
 				// distX is rounded, so within about half a unit neither branch runs and
 				// force_direction keeps its last value.
@@ -392,7 +391,7 @@ public class EnemyBossAI : FauxGravityBody
 							isRotating = true;
 							// Each turn is a relative 180 degrees, so currDir must always match
 							// the facing. isRotating blocks movement until the turn completes.
-							StartCoroutine(Rotation(transform, new Vector3(0, 180, 0), rotationSpeed));
+							StartCoroutine(Rotation(characterTransform, new Vector3(0, 180, 0), rotationSpeed));
 						}
 					}
 					else {
@@ -401,7 +400,7 @@ public class EnemyBossAI : FauxGravityBody
 						if(currDir.Equals("left") == false) {
 							currDir = "left";
 							isRotating = true;
-							StartCoroutine(Rotation(transform, new Vector3(0, 180, 0), rotationSpeed));
+							StartCoroutine(Rotation(characterTransform, new Vector3(0, 180, 0), rotationSpeed));
 						}
 					}
 				}
@@ -413,7 +412,7 @@ public class EnemyBossAI : FauxGravityBody
 						if(currDir.Equals("left") == false) {
 							currDir = "left";
 							isRotating = true;
-							StartCoroutine(Rotation(transform, new Vector3(0, 180, 0), rotationSpeed));
+							StartCoroutine(Rotation(characterTransform, new Vector3(0, 180, 0), rotationSpeed));
 						}
 					}
 					else {
@@ -423,7 +422,7 @@ public class EnemyBossAI : FauxGravityBody
 						if(currDir.Equals("right") == false) {
 							currDir = "right";
 							isRotating = true;
-							StartCoroutine(Rotation(transform, new Vector3(0, 180, 0), rotationSpeed));
+							StartCoroutine(Rotation(characterTransform, new Vector3(0, 180, 0), rotationSpeed));
 						}
 					}
 				}
@@ -474,10 +473,10 @@ public class EnemyBossAI : FauxGravityBody
                 int proc_chance = skill_proc_chance[i];
                 if (proc_chance != -1 && !isSkillInCooldown[i]) {
 
-                    Dictionary<float, int> hitBag = new Dictionary<float, int>();
-                    hitBag[1f] = skill_proc_chance[i];
-                    hitBag[2f] = ((100 - skill_proc_chance[i] <= 0) ? 1 : 100 - skill_proc_chance[i]);
-                    thebag = urand.ShuffleBag(hitBag);
+                    Dictionary<float, int> procBag = new Dictionary<float, int>();
+                    procBag[1f] = skill_proc_chance[i];
+                    procBag[2f] = ((100 - skill_proc_chance[i] <= 0) ? 1 : 100 - skill_proc_chance[i]);
+                    thebag = urand.ShuffleBag(procBag);
 
                     if (thebag.Next() == 1f) {
                         if(SevenDebug.DEBUG) {
@@ -543,18 +542,18 @@ public class EnemyBossAI : FauxGravityBody
         if(playerTarget == null) {
             return;
         }
-		int dex = (int)(this.baseDex * 0.5f);
+		int hitRating = (int)(this.baseDex * 0.5f);
         
-		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ dex, base_damage}));
+		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ hitRating, base_damage}));
 	}
 
 	public void applyDamageToTargets(int damage) {
         if(playerTarget == null) {
             return;
         }
-		int dex = (int)(this.baseDex * 0.65f);
+		int hitRating = (int)(this.baseDex * 0.65f);
 
-		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ dex, damage}));
+		Messenger.Broadcast<EnemyDamageVO>(SevenConstants.eventPlayerTakeDmg, new EnemyDamageVO(playerTarget.transform.root.gameObject, new int[]{ hitRating, damage}));
 	}
 
 	private void fireProjectile(int damage, int skill_idx) {
@@ -631,12 +630,12 @@ public class EnemyBossAI : FauxGravityBody
 		if(isCollision == false && !damageVO.target.Equals(this.gameObject)) {
 			return;
 		}
-		int[] finalDamage = (int[])damageArray[0];
+		int[] damageStats = (int[])damageArray[0];
 		string atkType = (string)damageArray[1];
 
 		if(isHit == true || atkType.Equals("atktypeparticle")) {
 			if(hitpoints > 0) {
-				int hitChance = (int)((float)finalDamage[0] / (float)baseDodge * 100f);
+				int hitChance = (int)((float)damageStats[0] / (float)baseDodge * 100f);
 				hitChance = hitChance > 100 ? 99 : hitChance;
 
 				Dictionary<float, int> hitBag = new Dictionary<float, int>();
@@ -647,13 +646,13 @@ public class EnemyBossAI : FauxGravityBody
 				
 				if(thebag.Next() == 2f) {
 					//HIT!
-					float totalDamage = Mathf.CeilToInt((float)finalDamage[1] - (float)baseDef * finalDamage[1]);
+					float totalDamage = Mathf.CeilToInt((float)damageStats[1] - baseDef * damageStats[1]);
 					
-					int criRate = finalDamage[2];
+					int critRate = damageStats[2];
 					
 					Dictionary<float, int> critBag = new Dictionary<float, int>();
-					critBag[1f] = criRate;
-					critBag[2f] = (100 - criRate <= 0 ? 1 : 100 - criRate);
+					critBag[1f] = critRate;
+					critBag[2f] = (100 - critRate <= 0 ? 1 : 100 - critRate);
 					thebag = urand.ShuffleBag(critBag);
 
 
@@ -740,14 +739,14 @@ public class EnemyBossAI : FauxGravityBody
 		// treasureDropChance is a percentage. Zero or less skips the roll, but the boss is still
 		// destroyed below.
 		if(treasureDropChance > 0) {
-			Dictionary<float, int> hitBag = new Dictionary<float, int>();
-			hitBag[1f] = treasureDropChance;
-			hitBag[2f] = 100 - treasureDropChance;
-			thebag = urand.ShuffleBag(hitBag);
+			Dictionary<float, int> dropBag = new Dictionary<float, int>();
+			dropBag[1f] = treasureDropChance;
+			dropBag[2f] = 100 - treasureDropChance;
+			thebag = urand.ShuffleBag(dropBag);
 			
 			if(thebag.Next() == 1f) {
             
-				GameObject child = (GameObject)NGUITools.AddChild(TreasureAnimCon.go, DropItem_Prefab);
+				GameObject child = NGUITools.AddChild(TreasureAnimCon.go, DropItem_Prefab);
 				DropTreasureManager dtm = child.GetComponent<DropTreasureManager>();
 				if(dtm != null) {
 					dtm.treasureType = treasureDropType;
@@ -787,13 +786,13 @@ public class EnemyBossAI : FauxGravityBody
 	/// Rarity weights 25/25/20/15/15 out of 100. Rarity 1 returns the item unchanged.
 	/// </summary>
 	private Equipment onGetRarityStats(Equipment equipment) {
-		Dictionary<float, int> hitBag = new Dictionary<float, int>();
-		hitBag[1f] = 25;
-		hitBag[2f] = 25;
-		hitBag[3f] = 20;
-		hitBag[4f] = 15;
-		hitBag[5f] = 15;
-		thebag = urand.ShuffleBag(hitBag);
+		Dictionary<float, int> rarityBag = new Dictionary<float, int>();
+		rarityBag[1f] = 25;
+		rarityBag[2f] = 25;
+		rarityBag[3f] = 20;
+		rarityBag[4f] = 15;
+		rarityBag[5f] = 15;
+		thebag = urand.ShuffleBag(rarityBag);
 
 		int rarity = (int)thebag.Next();
 		equipment.rarity = rarity;
@@ -848,8 +847,8 @@ public class EnemyBossAI : FauxGravityBody
 		equipment.min_damage = equipment.min_damage > 0 ? Mathf.CeilToInt((float)equipment.min_damage * rarity_multiplier) : equipment.min_damage;
 		equipment.max_damage = equipment.max_damage > 0 ? Mathf.CeilToInt((float)equipment.max_damage * rarity_multiplier) : equipment.max_damage;
 		equipment.defense = equipment.defense > 0 ? Mathf.CeilToInt((float)equipment.defense * rarity_multiplier) : equipment.defense;
-		// Type 1005 scales bonus_stats; every other type scales defense_bonus_attributes.
-		if(equipment.equipment_type == 1005) {
+		// A weapon scales bonus_stats; every other type scales defense_bonus_attributes.
+		if(equipment.equipment_type == (int)EQUIPMENT_TYPE.WEAPON) {
 			for(int i=0;i<equipment.bonus_stats.Length; i++) {
 				equipment.bonus_stats[i] = equipment.bonus_stats[i] > 0 ? Mathf.CeilToInt((float)equipment.bonus_stats[i] * rarity_multiplier) : equipment.bonus_stats[i];
 			}
@@ -863,16 +862,16 @@ public class EnemyBossAI : FauxGravityBody
 	}
 
 	private Equipment onGenerateRandomBonusStat(Equipment equipment, int max_bonus_stat, int max_bonus_def_stat, int max_bonus_attribute) {
-		Dictionary<float, int> hitBag = new Dictionary<float, int>();
+		Dictionary<float, int> bonusBag = new Dictionary<float, int>();
 		int counter = 0;
-		if(equipment.equipment_type == 1005) {
+		if(equipment.equipment_type == (int)EQUIPMENT_TYPE.WEAPON) {
 			for(int i=0;i<equipment.bonus_stats.Length;i++) {
 				// Each slot has a 90% chance until the per-rarity cap is reached. Later slots may
 				// get nothing.
 				if (counter < max_bonus_stat) {
-                    hitBag[1f] = 90;
-                    hitBag[2f] = 10;
-                    thebag = urand.ShuffleBag(hitBag);
+                    bonusBag[1f] = 90;
+                    bonusBag[2f] = 10;
+                    thebag = urand.ShuffleBag(bonusBag);
 
                     if (thebag.Next() == 1f) {
                         // Random.Range with ints excludes the max. max_bonus_attribute 2 always
@@ -886,9 +885,9 @@ public class EnemyBossAI : FauxGravityBody
 		else {
 			for(int i=0;i<equipment.defense_bonus_attributes.Length;i++) {
 				if (counter < max_bonus_def_stat) {
-                    hitBag[1f] = 90;
-                    hitBag[2f] = 10;
-                    thebag = urand.ShuffleBag(hitBag);
+                    bonusBag[1f] = 90;
+                    bonusBag[2f] = 10;
+                    thebag = urand.ShuffleBag(bonusBag);
 
                     if (thebag.Next() == 1f) {
                         equipment.defense_bonus_attributes[i] = Random.Range(1, max_bonus_attribute);
@@ -906,7 +905,7 @@ public class EnemyBossAI : FauxGravityBody
         yield return new WaitForSeconds(0);
 
 		// The death effect is placed at the boss's final pose before the boss object is destroyed.
-		GameObject child = (GameObject) NGUITools.AddChild(deathPrefabTarget, deathPrefab);
+		GameObject child = NGUITools.AddChild(deathPrefabTarget, deathPrefab);
 		child.SetActive(true);
 
         child.transform.position = transform.position;
@@ -984,11 +983,11 @@ public class EnemyBossAI : FauxGravityBody
 		// Gives every point an equal weight. For example, 3 points get 33 each. This needs at
 		// least one child under teleportPointsParentGO.
 		int divider = 100 / teleportPointsList.Length;
-		Dictionary<float, int> hitBag = new Dictionary<float, int>();
+		Dictionary<float, int> teleportBag = new Dictionary<float, int>();
 		for(int i=0;i<teleportPointsList.Length;i++) {
-			hitBag[(i+1)] = divider;
+			teleportBag[(i+1)] = divider;
 		}
-		thebag = urand.ShuffleBag(hitBag);
+		thebag = urand.ShuffleBag(teleportBag);
 
 		int teleportPosition = (int)thebag.Next();
 		// Falls back to the boss itself if no drawn key matches a point.

@@ -20,8 +20,8 @@ public class GroundSpike : MonoBehaviour
         {
             EnemyDamageVO dmgVO = new EnemyDamageVO();
             dmgVO.target = target;
-            int dmg = 15;
-            dmgVO.damageData = new int[]{ dmg, 1 };
+            int hitRating = 15;
+            dmgVO.damageData = new int[]{ hitRating, 1 };
             target.SendMessage("ApplyDamage", dmgVO, SendMessageOptions.DontRequireReceiver);
             // Re-schedules itself, so damage repeats every damagePulse seconds until CancelInvoke
             // runs on exit.

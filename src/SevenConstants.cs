@@ -30,7 +30,7 @@ public static class SevenConstants
 	public const string MAP_TOWN = "Town";
 	
 	/// <summary>
-	/// Same values EnemyAI.animationControl uses as literals.
+	/// The states EnemyAI.animationControl and EnemyBossAI.animationControl take.
 	/// </summary>
 	public enum MonsterAnimState
 	{
