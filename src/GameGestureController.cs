@@ -19,7 +19,7 @@ public class GameGestureController : MonoBehaviour {
 	public bool isLeftGestureController = true; // Hold Left (move) , Release -> Idle
 
 	public float doubleTapDetectDelay = 0.3f;
-	private float _doubleTapTimeD;
+	private float _lastTapTime;
 	
 	WarriorScript ws;
 	/// <summary>
@@ -48,7 +48,7 @@ public class GameGestureController : MonoBehaviour {
 			}
 			
 			//set current tap time for detection of double tap in frames
-			if (Time.time < _doubleTapTimeD + doubleTapDetectDelay && checkPlayerIsActive())
+			if (Time.time < _lastTapTime + doubleTapDetectDelay && checkPlayerIsActive())
 			{	
 				ws.OnPlayerDashPress();
 			}	
@@ -56,7 +56,7 @@ public class GameGestureController : MonoBehaviour {
 			
 			// Stored after the check so the first tap only arms the timer. A third quick tap
 			// dashes again.
-			_doubleTapTimeD = Time.time;
+			_lastTapTime = Time.time;
 		}
 	}
 

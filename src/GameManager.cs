@@ -259,7 +259,7 @@ public class GameManager : MonoBehaviour {
 						clone.transform.localScale = new Vector3(m.monsterScale, m.monsterScale, m.monsterScale);
 						
 						EnemyAI ai = clone.GetComponent<EnemyAI>();
-						EnemyBossAI ai2 = clone.GetComponent<EnemyBossAI>();
+						EnemyBossAI bossAi = clone.GetComponent<EnemyBossAI>();
 						if(ai)
 						{
 							ai.totalHitpoints = m.hitPoints;
@@ -268,13 +268,13 @@ public class GameManager : MonoBehaviour {
 							ai.treasureDropType = m.dropType;
 							ai.quantity = m.dropQuantity;
 						}
-						if(ai2)
+						if(bossAi)
 						{
-							ai2.totalHitpoints = m.hitPoints;
-							ai2.hitpoints = m.hitPoints;
-							ai2.base_damage = (int)m.damage;
-							ai2.treasureDropType = m.dropType;
-							ai2.quantity = m.dropQuantity;
+							bossAi.totalHitpoints = m.hitPoints;
+							bossAi.hitpoints = m.hitPoints;
+							bossAi.base_damage = (int)m.damage;
+							bossAi.treasureDropType = m.dropType;
+							bossAi.quantity = m.dropQuantity;
 						}
 						
 						EnemySpawnData esd = clone.GetComponent<EnemySpawnData>();
@@ -359,7 +359,7 @@ public class GameManager : MonoBehaviour {
 						clone.transform.localScale = new Vector3(m.monsterScale, m.monsterScale, m.monsterScale);
 						
 						EnemyAI ai = clone.GetComponent<EnemyAI>();
-						EnemyBossAI ai2 = clone.GetComponent<EnemyBossAI>();
+						EnemyBossAI bossAi = clone.GetComponent<EnemyBossAI>();
 						if(ai)
 						{
 							ai.totalHitpoints = m.hitPoints;
@@ -368,13 +368,13 @@ public class GameManager : MonoBehaviour {
 							ai.treasureDropType = m.dropType;
 							ai.quantity = m.dropQuantity;
 						}
-						if(ai2)
+						if(bossAi)
 						{
-							ai2.totalHitpoints = m.hitPoints;
-							ai2.hitpoints = m.hitPoints;
-							ai2.base_damage = (int)m.damage;
-							ai2.treasureDropType = m.dropType;
-							ai2.quantity = m.dropQuantity;
+							bossAi.totalHitpoints = m.hitPoints;
+							bossAi.hitpoints = m.hitPoints;
+							bossAi.base_damage = (int)m.damage;
+							bossAi.treasureDropType = m.dropType;
+							bossAi.quantity = m.dropQuantity;
 						}
 						
 						EnemySpawnData esd = clone.GetComponent<EnemySpawnData>();
@@ -576,7 +576,7 @@ public class GameManager : MonoBehaviour {
 				weaponOrbCollected += treasureList[i].quantity;
 				healthOrbCollected += treasureList[i].quantity;
 				armorOrbCollected += treasureList[i].quantity;
-				PlayerManager.use.playerData.collected_weapons.Add((int)treasureList[i].weaponId);
+				PlayerManager.use.playerData.collected_weapons.Add(treasureList[i].weaponId);
 				break;
 			}			
 		}

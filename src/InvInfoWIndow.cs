@@ -33,8 +33,8 @@ public class InvInfoWIndow : MonoBehaviour {
 		} else {
 			posBtnLabel.text = "EQUIP";
 		}
-		// Type 1005 shows the damage panel; every other type shows the defense panel.
-		if(equipment.equipment_type.Equals(1005)){
+		// A weapon shows the damage panel; every other type shows the defense panel.
+		if(equipment.equipment_type.Equals((int)EQUIPMENT_TYPE.WEAPON)){
 			attackLblGroup.SetActive (true);
 			defenseLblGroup.SetActive (false);
 			// Order must match the bonus_stats array: index 0 is STR up to index 6 Hit. A longer
@@ -113,16 +113,16 @@ public class InvInfoWIndow : MonoBehaviour {
 	}
 
 	private void updateEquipStateOnSimilarItem(){
-		Equipment tempEquipMent;
+		Equipment tempEquipment;
 		for (int i = 0; i < PlayerManager.use.mSevenPlayer.playerItems.Count; i++) {
-			tempEquipMent = PlayerManager.use.mSevenPlayer.playerItems [i];
+			tempEquipment = PlayerManager.use.mSevenPlayer.playerItems [i];
 			// Clears the equipped flag on every other item of the same type, so only the item at
 			// invId stays equipped in that slot.
-			if (tempEquipMent.equipment_type == equipment.equipment_type) {
+			if (tempEquipment.equipment_type == equipment.equipment_type) {
 				if (i != this.equipment.invId) {
-					tempEquipMent.isEquiped = false;
+					tempEquipment.isEquiped = false;
 					// Writes the item back into the list in case Equipment is a value type.
-					PlayerManager.use.mSevenPlayer.playerItems [i] = tempEquipMent;
+					PlayerManager.use.mSevenPlayer.playerItems [i] = tempEquipment;
 				}
 			}
 		}

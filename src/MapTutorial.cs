@@ -17,8 +17,8 @@ public class MapTutorial : MonoBehaviour {
     /// otherwise the overlay is hidden at once.
     /// </summary>
     void Start () {
-        int showNewGameBriefing = PlayerPrefs.GetInt(KEY_NEW_GAME_BRIEFING, 0);
-        if (showNewGameBriefing == 0) {
+        int newGameBriefingDone = PlayerPrefs.GetInt(KEY_NEW_GAME_BRIEFING, 0);
+        if (newGameBriefingDone == 0) {
             Invoke("playBriefingTutorial", 2f);
         } else {
             nguiOverlay.SetActive(false);
@@ -35,8 +35,8 @@ public class MapTutorial : MonoBehaviour {
     }
 
     public void OnStartPowerUpTutorialPressed() {
-        int showPowerUpTuto = PlayerPrefs.GetInt(KEY_POWER_UP, 0);
-        if (showPowerUpTuto == 0) {
+        int powerUpTutorialDone = PlayerPrefs.GetInt(KEY_POWER_UP, 0);
+        if (powerUpTutorialDone == 0) {
             StartUpgradeTutorial();
         }
     }

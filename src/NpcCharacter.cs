@@ -175,7 +175,7 @@ public class NpcCharacter : MonoBehaviour {
 					// This is a level gate only; quest 1, with req_level 1, shows from level 1.
 					if(_level >= quest_temp.req_level){
 						
-						bool isCompleted = false;
+						bool hasUnclaimedProgress = false;
 
 						//check the progress
 						for(int j = 0; j < questProgress.Count; j++){
@@ -183,7 +183,7 @@ public class NpcCharacter : MonoBehaviour {
 							// An unclaimed progress entry means accepted or done but not yet
 							// turned in, so the quest is listed.
 							if(quest_temp.id == questProgress[j].quest_id && !questProgress[j].isClaimedReward){
-								isCompleted = true;
+								hasUnclaimedProgress = true;
 								npc_quest_list.Add(quest_temp);
 							}
 							
@@ -193,7 +193,7 @@ public class NpcCharacter : MonoBehaviour {
 						// With no unclaimed entry the quest is also listed so it can be accepted;
 						// a claimed one is removed later by checkIfHasQuestToGive or the dialog
 						// window.
-						if(!isCompleted){	npc_quest_list.Add(quest_temp);	}
+						if(!hasUnclaimedProgress){	npc_quest_list.Add(quest_temp);	}
 						
 						
 					}

@@ -231,7 +231,7 @@ public class WarriorScript : FauxGravityBody
 	private bool isHit;
 	
 	// tutorial script refererces
-	private PlayerMovementTutorialControl playMovementTutorialControl;
+	private PlayerMovementTutorialControl playerMovementTutorialControl;
 	// end tutorial script refererces
 	
 	void OnEnable()
@@ -351,7 +351,7 @@ public class WarriorScript : FauxGravityBody
 		
 		if(GameManager.instance.isTutorialLevel)
 		{
-			playMovementTutorialControl = GetComponent<PlayerMovementTutorialControl>();	
+			playerMovementTutorialControl = GetComponent<PlayerMovementTutorialControl>();	
 		}
 	}
 	
@@ -485,8 +485,7 @@ public class WarriorScript : FauxGravityBody
 		
 		hitpoints = hitpoints + healValue;
 		
-		float tulang = (float)hitpoints / (float)totalhitpoints;
-		uis.fillAmount = tulang;
+		uis.fillAmount = (float)hitpoints / (float)totalhitpoints;
 		
 		hudtext.Add("+ "+ healValue.ToString(), Color.green, 0.1f);
 	}
@@ -564,8 +563,8 @@ public class WarriorScript : FauxGravityBody
 	
 	private void createLevelUpEffect()
 	{
-		GameObject leveUpPlate = NGUITools.AddChild(levelUpTarget, levelUpPrefab);
-		StartCoroutine(deleteLevelUpPrefab(leveUpPlate));
+		GameObject levelUpPlate = NGUITools.AddChild(levelUpTarget, levelUpPrefab);
+		StartCoroutine(deleteLevelUpPrefab(levelUpPlate));
 	}
 	
 	private IEnumerator deleteLevelUpPrefab(GameObject toDestroy)
@@ -663,9 +662,9 @@ public class WarriorScript : FauxGravityBody
 	{
 		if(isDown)
 		{
-			if(playMovementTutorialControl)
+			if(playerMovementTutorialControl)
 			{
-				playMovementTutorialControl.HandlerPlayerActions("left");
+				playerMovementTutorialControl.HandlerPlayerActions("left");
 			}
 			
 			PlayerManager.use.playerFaceDirection = 1;
@@ -680,9 +679,9 @@ public class WarriorScript : FauxGravityBody
 	{
 		if(isDown)
 		{
-			if(playMovementTutorialControl)
+			if(playerMovementTutorialControl)
 			{
-				playMovementTutorialControl.HandlerPlayerActions("right");
+				playerMovementTutorialControl.HandlerPlayerActions("right");
 			}
 			PlayerManager.use.playerFaceDirection = 0;
 			if(oldMoveDir != 1)
@@ -731,9 +730,9 @@ public class WarriorScript : FauxGravityBody
 		
 		if(!isGrounded && !m_DiveAttack && !isSkilling)
 		{
-			if(playMovementTutorialControl)
+			if(playerMovementTutorialControl)
 			{
-				playMovementTutorialControl.HandlerPlayerActions("dive");
+				playerMovementTutorialControl.HandlerPlayerActions("dive");
 			}
 			bool hasJumpedLog = false;
 			
@@ -856,7 +855,7 @@ public class WarriorScript : FauxGravityBody
 			m_Attractor.Attract(this);
 		}
 		
-		checkIfSmokeShouldEmmit();
+		checkIfSmokeShouldEmit();
 		
 		// script-based controls
 		controlLogic();
@@ -957,7 +956,7 @@ public class WarriorScript : FauxGravityBody
 			isJumping = true;
 			// gravity plate level only
 			
-			mRigidBody.velocity = mRigidBody.velocity + ((Component)mRigidBody).transform.up * m_JumpSpeed;
+			mRigidBody.velocity = mRigidBody.velocity + mRigidBody.transform.up * m_JumpSpeed;
 			animationController.PlayAnimation(mAnimation[animJump]);
 			m_Jumping = false;
 			jumpDelay();
@@ -1006,7 +1005,7 @@ public class WarriorScript : FauxGravityBody
 			
 			// The dive adds downward speed along local up and forward force in the facing
 			// direction. The landing effect happens in OnCollisionEnter.
-			mRigidBody.velocity = mRigidBody.velocity + ((Component)mRigidBody).transform.up * -m_DiveForce;
+			mRigidBody.velocity = mRigidBody.velocity + mRigidBody.transform.up * -m_DiveForce;
 			mRigidBody.AddForce(transform.rotation * Vector3.right * horizontalDash);
 			animationController.CrossfadeAnimation(mAnimation[animDiveAttack], 0.01f);
 			m_DiveAttack = false;
@@ -1130,7 +1129,7 @@ public class WarriorScript : FauxGravityBody
 	}
 	
 	
-	private void checkIfSmokeShouldEmmit()
+	private void checkIfSmokeShouldEmit()
 	{
 		if(smokeEmitter != null)
 		{
@@ -1270,8 +1269,8 @@ public class WarriorScript : FauxGravityBody
 			RewardVO rVO = reward_list[x];
 			switch(rVO.item_type)
 			{
-				case 9996: // exp, second tier
-				case 9998: // exp
+				case ItemManager.REWARD_EXP_T2: // exp, second tier
+				case ItemManager.REWARD_EXP_T1: // exp
 					GetExp(rVO.qty);
 					hudtext.Add("Got "+rVO.qty+" EXP.", Color.yellow, 0.1f);
 					break;
@@ -1279,7 +1278,7 @@ public class WarriorScript : FauxGravityBody
 					GetGold(rVO.qty);
 					hudtext.Add("Got "+rVO.qty+" GOLD.", Color.yellow, 0.1f);
 					break;
-				case 9997: // item
+				case ItemManager.REWARD_EQUIPMENT: // item
 					Equipment getItemValue = ItemManager.instance.getEquipmentByItemId(rVO.item_id);
 					
 					if(getItemValue != null)
@@ -1317,20 +1316,20 @@ public class WarriorScript : FauxGravityBody
 		// do damage attacks
 		if(hitpoints > 0)
 		{
-			int b = 30; //url.dmgrat
-			int c = 10; //url.hitrat
+			int dodgeRating = 30; //url.dmgrat
+			int luckyChance = 10; //url.hitrat
 			
 			// Hit chance is the attacker's first damage value over 30, as a percent: a value of 15
 			// gives 50, so the first bag is 50 "dodge" to 50 "hit". The cast to int truncates, so
 			// 10/30 gives 33.
-			int percentage1 = (int)((float)damageData[0]/(float)b * 100);
+			int hitPercentage = (int)((float)damageData[0]/(float)dodgeRating * 100);
 			
 			Dictionary <float,int> dict = new Dictionary<float, int>();
 			// When the percentage reaches 100 or more the weights fall back to 10 dodge and 90
 			// hit, so a dodge is always possible. Without this fallback a weight of zero or below
 			// would go into the bag.
-			dict[1] = 100 - percentage1 <= 0 ? 10 : 100 - percentage1;
-			dict[2] = 100 - percentage1 <= 0 ? 90 : percentage1;
+			dict[1] = 100 - hitPercentage <= 0 ? 10 : 100 - hitPercentage;
+			dict[2] = 100 - hitPercentage <= 0 ? 90 : hitPercentage;
 			thebag = urand.ShuffleBag(dict);
 			float val = thebag.Next();
 			
@@ -1339,8 +1338,8 @@ public class WarriorScript : FauxGravityBody
 			if(val == 2)
 			{
 				dict = new Dictionary<float, int>();
-				dict[1] = c;
-				dict[2] = 100 - c <= 0 ? 1 : 100 - c;
+				dict[1] = luckyChance;
+				dict[2] = 100 - luckyChance <= 0 ? 1 : 100 - luckyChance;
 				thebag = urand.ShuffleBag(dict);
 				val = thebag.Next();
 				if(val == 2)
@@ -1356,8 +1355,7 @@ public class WarriorScript : FauxGravityBody
 					StopCoroutine("damageCue");
 					StartCoroutine("damageCue", new Color(1,0.4f,0.4f,1));
 					
-					float tulang = (float)hitpoints / (float)totalhitpoints;
-					uis.fillAmount = tulang;
+					uis.fillAmount = (float)hitpoints / (float)totalhitpoints;
 					
 					// Hitpoints can go below zero and are not clamped. isDead blocks later damage,
 					// movement and attacks until OnPlayerRevive clears it.
