@@ -335,7 +335,7 @@ public class CommonUtils {
 	public static string Decrypt(string toDecrypt)
 	{
 	    byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_BYTE_SECRET_KEY!");
-	    byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+	    byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 	    RijndaelManaged rDel = new RijndaelManaged();
 	    rDel.Key = keyArray;
 	    rDel.Mode = CipherMode.CBC;
@@ -343,11 +343,11 @@ public class CommonUtils {
 	    // The first 16 bytes (BlockSize 128 / 8) are the IV written by Encrypt. The rest is
 	    // ciphertext; a wrong key or corrupted input throws on the padding check.
 	    byte[] ivArray = new byte[rDel.BlockSize / 8];
-	    int ivLength = Math.Min(ivArray.Length, toEncryptArray.Length);
-	    Buffer.BlockCopy(toEncryptArray, 0, ivArray, 0, ivLength);
+	    int ivLength = Math.Min(ivArray.Length, toDecryptArray.Length);
+	    Buffer.BlockCopy(toDecryptArray, 0, ivArray, 0, ivLength);
 	    rDel.IV = ivArray;
 	    ICryptoTransform cTransform = rDel.CreateDecryptor();
-	    byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, ivLength, toEncryptArray.Length - ivLength);
+	    byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, ivLength, toDecryptArray.Length - ivLength);
 	    return System.Text.Encoding.UTF8.GetString(resultArray);
 	}
 
@@ -385,7 +385,7 @@ public class CommonUtils {
     /// <summary>
     /// Same mapping as the UISprite overload, applied to the button's resting colour.
     /// </summary>
-    public static void assignColorByRarity(UIButton uis, int rarity)
+    public static void assignColorByRarity(UIButton uib, int rarity)
     {
         Color newColor = Color.white;
         switch (rarity)
@@ -407,7 +407,7 @@ public class CommonUtils {
                 break;
         }
 
-        uis.defaultColor = newColor;
+        uib.defaultColor = newColor;
     }
 
     public static int getGenderByBool(bool value) {
@@ -434,13 +434,13 @@ public class CommonUtils {
 			// The binder throws for any type it is asked to resolve. A string is read without
 			// calling the binder, so only a bare string is accepted.
 			bf.Binder = new SaveStringBinder();
-			string _decryptedData = "";
+			string _encryptedData = "";
 			using (Stream fileStream = File.Open(savePath, FileMode.Open)) {
-				_decryptedData = (string) bf.Deserialize(fileStream);
+				_encryptedData = (string) bf.Deserialize(fileStream);
 			}
 			
-			if(_decryptedData != null) {
-				return CommonUtils.Decrypt(_decryptedData);
+			if(_encryptedData != null) {
+				return CommonUtils.Decrypt(_encryptedData);
 			}
 		}
 		
@@ -471,8 +471,7 @@ public class CommonUtils {
         if (xmlElem.ChildNodes.Count >= 1)
         {
             // ENCRYPT ALL CONTENT -->
-            string _encryptedInnerValue = CommonUtils.Encrypt(xmlElem.InnerXml);
-            xmlElem.InnerXml = _encryptedInnerValue;
+            xmlElem.InnerXml = CommonUtils.Encrypt(xmlElem.InnerXml);
             xmlDoc.Save(Path.Combine(PATH_FOR_SAVE, CommonUtils.getConsumableXmlFileBySaveSlotId(saveSlot)));
         }
 	}
@@ -493,8 +492,7 @@ public class CommonUtils {
         if (xmlElem.ChildNodes.Count >= 1)
         {
             // ENCRYPT ALL CONTENT -->
-            string _encryptedInnerValue = CommonUtils.Encrypt(xmlElem.InnerXml);
-            xmlElem.InnerXml = _encryptedInnerValue;
+            xmlElem.InnerXml = CommonUtils.Encrypt(xmlElem.InnerXml);
             xmlDoc.Save(Path.Combine(PATH_FOR_SAVE, CommonUtils.getEquipmentXmlFileBySaveSlotId(saveSlot)));
         }
 	}
@@ -518,8 +516,7 @@ public class CommonUtils {
         if (xmlElem.ChildNodes.Count >= 1)
         {
             // ENCRYPT ALL CONTENT -->
-            string _encryptedInnerValue = CommonUtils.Encrypt(xmlElem.InnerXml);
-            xmlElem.InnerXml = _encryptedInnerValue;
+            xmlElem.InnerXml = CommonUtils.Encrypt(xmlElem.InnerXml);
             xmlDoc.Save(Path.Combine(PATH_FOR_SAVE, CommonUtils.getQuestProgressXmlFileBySaveSlotId(saveSlot)));
         }
 	}
@@ -675,13 +672,13 @@ public class CommonUtils {
 		if(File.Exists(savePath)) {
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveStringBinder();
-			string _decryptedData;
+			string _encryptedData;
 			using (Stream fileStream = File.Open(savePath, FileMode.Open)) {
-				_decryptedData = (string) bf.Deserialize(fileStream);
+				_encryptedData = (string) bf.Deserialize(fileStream);
 			}
 			
-			if(_decryptedData != null) {
-				return CommonUtils.Decrypt(_decryptedData);
+			if(_encryptedData != null) {
+				return CommonUtils.Decrypt(_encryptedData);
 			}
 		}
 		
@@ -783,13 +780,12 @@ public class CommonUtils {
     }
 
     /// <summary>
-    /// Deep copy through a JSON round trip. Only members that Json.NET serializes are kept. The
-    /// type parameter is generic even though it is named Equipment.
+    /// Deep copy through a JSON round trip. Only members that Json.NET serializes are kept.
     /// </summary>
-    public static Equipment Clone<Equipment>(Equipment source)
+    public static T Clone<T>(T source)
     {
         string serializedSource = JsonConvert.SerializeObject(source); // object can be of any type
-        return JsonConvert.DeserializeObject<Equipment>(serializedSource);
+        return JsonConvert.DeserializeObject<T>(serializedSource);
     }
 
     private sealed class SaveStringBinder : SerializationBinder

@@ -115,8 +115,6 @@ public class HomeManager : MonoBehaviour
 			string jsonPackPlayerData = JsonConvert.SerializeObject(playerData);
 			string encryptedData = CommonUtils.Encrypt(jsonPackPlayerData);
 			
-			string decryptedData = CommonUtils.Decrypt(encryptedData);
-
 			ES2.Save(encryptedData, "_889arsvent32trl.dat?tag=" + SevenConstants.playerSaveKey);
 		// Must be set before handleSceneAction, which branches on it.
 		sceneTransitionAction = SceneAction.NewGame;
