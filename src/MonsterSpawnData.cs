@@ -2,6 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Monster spawn data. the monster data assigned on spawner
+/// Public fields are set on the spawner; only monsterScale starts at something other than its
+/// default, at 1.
 /// </summary>
 public class MonsterSpawnData : MonoBehaviour {
 	
@@ -45,10 +47,6 @@ public class MonsterSpawnData : MonoBehaviour {
 	/// </summary>
 	public float monsterScale = 1f;
 	
-	/// <summary>
-	/// Public fields are set on the spawner; only monsterScale starts at something other than its
-	/// default, at 1.
-	/// </summary>
 	public bool isNorthHemi;
 
 	public int mGravityId;

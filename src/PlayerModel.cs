@@ -20,7 +20,7 @@ public class PlayerModel {
 	/// </summary>
 	public int armorLevel;
 	/// <summary>
-	///  Attacb orb = 0
+	///  Attack orb = 0
 	/// </summary>
 	public int attackOrb;
 	/// <summary>

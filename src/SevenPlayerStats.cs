@@ -69,10 +69,6 @@ public class SevenPlayerStats {
 	public int BLOCK_RATING;
 	public int DODGE_RATING;
 	public int LUCKY_DODGE_RATING;
-	/// <summary>
-	/// NpcCharacter compares playerLevel below against each quest's req_level to decide which
-	/// quests to offer.
-	/// </summary>
 	public int CRIT_RATING;
 	
 	/// <summary>
@@ -80,7 +76,8 @@ public class SevenPlayerStats {
 	/// </summary>
 	public int EXP;	
 	/// <summary>
-	/// The player level.
+	/// The player level. NpcCharacter compares it against each quest's req_level to decide which
+	/// quests to offer.
 	/// </summary>
 	public int playerLevel;
 	/// <summary>
